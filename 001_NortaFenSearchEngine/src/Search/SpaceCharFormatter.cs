@@ -1,0 +1,5 @@
+using Lucene.Net.Highlight;
+
+namespace NortaFen.SearchEngine.Search
+{
+}

@@ -1,0 +1,7 @@
+namespace NortaFen.SiteSearch.tools
+{
+    public partial class tagapi
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}
