@@ -188,8 +188,8 @@ namespace NortaFen.SearchEngine.Index
         {
             Document doc = new Document();
             int index = 0;
-            Field.Store storeType;
-            Field.Index indexType;
+            Lucene.Net.Documents.Field.Store storeType;
+            Lucene.Net.Documents.Field.Index indexType;
             // values is matched to the schema fields by position, in the order SchemaEntry.Fields
             // enumerates them. It must have at least that many entries, and none may be null, or
             // ToString throws.
@@ -203,11 +203,11 @@ namespace NortaFen.SearchEngine.Index
                     // DateTime fields are written as text via ToString and then DateTime.Parse, so
                     // each value must be parseable under the current culture. They are written at
                     // millisecond resolution and without term vectors.
-                    doc.Add(new Field(item.Key, DateUtils.DateToString(DateTime.Parse(values[index].ToString()), DateUtils.Resolution.MILLISECOND), storeType, indexType));
+                    doc.Add(new Lucene.Net.Documents.Field(item.Key, DateUtils.DateToString(DateTime.Parse(values[index].ToString()), DateUtils.Resolution.MILLISECOND), storeType, indexType));
                 }
                 else
                 {
-                    doc.Add(new Field(item.Key, values[index].ToString(), storeType, indexType, Field.TermVector.WITH_POSITIONS_OFFSETS));
+                    doc.Add(new Lucene.Net.Documents.Field(item.Key, values[index].ToString(), storeType, indexType, Lucene.Net.Documents.Field.TermVector.WITH_POSITIONS_OFFSETS));
                 }
                 index++;
             }
@@ -235,8 +235,8 @@ namespace NortaFen.SearchEngine.Index
         public void Add(DataTable values, int boost, int indexBuildType)
         {
             Document doc;
-            Field.Store storeType;
-            Field.Index indexType;
+            Lucene.Net.Documents.Field.Store storeType;
+            Lucene.Net.Documents.Field.Index indexType;
 
             List<Document> docs = new List<Document>();
 
@@ -256,11 +256,11 @@ namespace NortaFen.SearchEngine.Index
                         {
                             // Columns are looked up by each field's Name, so every schema field
                             // needs a column of that name in the table.
-                            doc.Add(new Field(item.Key, DateUtils.DateToString(DateTime.Parse(dr[item.Value.Name].ToString()), DateUtils.Resolution.MILLISECOND), storeType, indexType));
+                            doc.Add(new Lucene.Net.Documents.Field(item.Key, DateUtils.DateToString(DateTime.Parse(dr[item.Value.Name].ToString()), DateUtils.Resolution.MILLISECOND), storeType, indexType));
                         }
                         else
                         {
-                            doc.Add(new Field(item.Key, dr[item.Value.Name].ToString(), storeType, indexType));
+                            doc.Add(new Lucene.Net.Documents.Field(item.Key, dr[item.Value.Name].ToString(), storeType, indexType));
                         }
                     }
 
@@ -307,19 +307,19 @@ namespace NortaFen.SearchEngine.Index
         /// </summary>
         /// <param name="storeType">存储类型.</param>
         /// <returns></returns>
-        private Field.Store GetStoreType(FieldStoreType storeType)
+        private Lucene.Net.Documents.Field.Store GetStoreType(FieldStoreType storeType)
         {
             switch (storeType)
             {
                 case FieldStoreType.Yes:
-                    return Field.Store.YES;
+                    return Lucene.Net.Documents.Field.Store.YES;
                 case FieldStoreType.No:
-                    return Field.Store.NO;
+                    return Lucene.Net.Documents.Field.Store.NO;
                 case FieldStoreType.Compress:
-                    return Field.Store.COMPRESS;
+                    return Lucene.Net.Documents.Field.Store.COMPRESS;
                 default:
                     // Unknown store types are stored.
-                    return Field.Store.YES;
+                    return Lucene.Net.Documents.Field.Store.YES;
             }
         }
 
@@ -328,19 +328,19 @@ namespace NortaFen.SearchEngine.Index
         /// </summary>
         /// <param name="indexType">索引类型.</param>
         /// <returns></returns>
-        private Field.Index GetIndexType(FieldIndexType indexType)
+        private Lucene.Net.Documents.Field.Index GetIndexType(FieldIndexType indexType)
         {
             switch (indexType)
             {
                 case FieldIndexType.NO:
-                    return Field.Index.NO;
+                    return Lucene.Net.Documents.Field.Index.NO;
                 case FieldIndexType.Tokenized:
-                    return Field.Index.TOKENIZED;
+                    return Lucene.Net.Documents.Field.Index.TOKENIZED;
                 case FieldIndexType.UnTokenized:
-                    return Field.Index.UN_TOKENIZED;
+                    return Lucene.Net.Documents.Field.Index.UN_TOKENIZED;
                 default:
                     // Unknown index types are indexed as one untokenized term.
-                    return Field.Index.UN_TOKENIZED;
+                    return Lucene.Net.Documents.Field.Index.UN_TOKENIZED;
             }
         }
 

@@ -4,11 +4,9 @@ using Lucene.Net.Analysis;
 using Lucene.Net.Analysis.Standard;
 using Lucene.Net.Documents;
 using Lucene.Net.Index;
-using Lucene.Net.QueryParsers;
 using Lucene.Net.Search;
 using Lucene.Net.Store;
 using Lucene.Net.Highlight;
-using MyAnalyzer = Lucene.Net.Analysis.PanGuAnalyzer.PanGuAnalyzer;
 
 using NortaFen.SearchEngine.Schema;
 using NortaFen.SearchEngine.Utils;

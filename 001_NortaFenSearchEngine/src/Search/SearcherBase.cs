@@ -13,7 +13,6 @@ using NortaFen.WordSegment;
 
 using NortaFen.SearchEngine.Schema;
 using NortaFen.SearchEngine.Index;
-using  NortaFen.SearchEngine.Log;
 using NortaFen.SearchEngine.Addins;
 using NortaFen.SearchEngine.Utils;
 
@@ -293,7 +292,7 @@ namespace NortaFen.SearchEngine.Search
         }
 
 
-        private Hits GetHits(Searcher searcher, Query query, Filter filter, Sort sort)
+        private Hits GetHits(LN.Search.Searcher searcher, Query query, Filter filter, Sort sort)
         {
 
             if (filter != null)

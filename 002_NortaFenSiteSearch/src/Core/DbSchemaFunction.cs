@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.Collections.Generic;
 using System.Text;
 using MySql.Data.MySqlClient;
-using NortaFen.SiteSearch.Library;
 
 namespace NortaFen.SiteSearch.Core
 {

@@ -46,7 +46,7 @@ namespace NortaFen.SiteSearch.Core
 
                string filePath  = Path.Combine(_ErrorPath, guid + ".config");
                
-                SerializeHelper.SaveToFile(info, filePath);
+                NortaFen.SearchEngine.Utils.SerializationHelper.Save(info, filePath);
             }
             catch 
             {

@@ -34,7 +34,7 @@ namespace NortaFen.SiteSearch.Core
             {
                 try
                 {
-                    info = (JsOutputInfo)SerializeHelper.LoadFromFile(new JsOutputInfo().GetType(), NextFile.FullName);
+                    info = (JsOutputInfo)NortaFen.SearchEngine.Utils.SerializationHelper.Load(new JsOutputInfo().GetType(), NextFile.FullName);
                     infos.Add(info);
                 }
                 catch (Exception)
@@ -51,7 +51,7 @@ namespace NortaFen.SiteSearch.Core
             JsOutputInfo info = null;
             try
             {
-                info = (JsOutputInfo)SerializeHelper.LoadFromFile(new JsOutputInfo().GetType(), configPath);
+                info = (JsOutputInfo)NortaFen.SearchEngine.Utils.SerializationHelper.Load(new JsOutputInfo().GetType(), configPath);
             }
             catch { }
             return info;
@@ -68,7 +68,7 @@ namespace NortaFen.SiteSearch.Core
         public static void Save(JsOutputInfo info)
         {
             string fullPath = Path.Combine(_OutputPath, info.UniqueJsName + ".config");
-            SerializeHelper.SaveToFile(info, fullPath);
+            NortaFen.SearchEngine.Utils.SerializationHelper.Save(info, fullPath);
         }
 
         public static string BuildOutputHtml(JsOutputInfo info, string q, int count, int js, int day, int w)

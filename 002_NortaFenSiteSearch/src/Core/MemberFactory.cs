@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
-using NortaFen.SiteSearch.Web;
 namespace NortaFen.SiteSearch.Core
 {
     public class MemberFactory
@@ -18,7 +17,7 @@ namespace NortaFen.SiteSearch.Core
             {
                 try
                 {
-                    info = (MemberInfo)SerializeHelper.LoadFromFile(new MemberInfo().GetType(), NextFile.FullName);
+                    info = (MemberInfo)NortaFen.SearchEngine.Utils.SerializationHelper.Load(new MemberInfo().GetType(), NextFile.FullName);
                     infos.Add(info);
                 }
                 catch { }
@@ -32,7 +31,7 @@ namespace NortaFen.SiteSearch.Core
             MemberInfo info = null;
             try
             {
-                info = (MemberInfo)SerializeHelper.LoadFromFile(new MemberInfo().GetType(), configPath);
+                info = (MemberInfo)NortaFen.SearchEngine.Utils.SerializationHelper.Load(new MemberInfo().GetType(), configPath);
             }
             catch (Exception ex)
             {
@@ -52,7 +51,7 @@ namespace NortaFen.SiteSearch.Core
         public static void Save(MemberInfo info)
         {            
             string fullPath = Path.Combine(_MemberPath, info.membername + ".config");
-            SerializeHelper.SaveToFile(info, fullPath);            
+            NortaFen.SearchEngine.Utils.SerializationHelper.Save(info, fullPath);            
         }
 
 

@@ -75,7 +75,7 @@ namespace NortaFen.SiteSearch.Core
 			{
 				try
 				{
-					siteInfo = (SiteInfo)SerializeHelper.LoadFromFile(new SiteInfo().GetType(), file.FullName);
+					siteInfo = (SiteInfo)NortaFen.SearchEngine.Utils.SerializationHelper.Load(new SiteInfo().GetType(), file.FullName);
 					list.Add(siteInfo);
 				}
 				catch (System.Exception)
@@ -104,7 +104,7 @@ namespace NortaFen.SiteSearch.Core
 			// relies on that null.
 			try
 			{
-				info = (SiteInfo)SerializeHelper.LoadFromFile(new SiteInfo().GetType(), path);
+				info = (SiteInfo)NortaFen.SearchEngine.Utils.SerializationHelper.Load(new SiteInfo().GetType(), path);
 			}
 			catch
 			{
@@ -152,7 +152,7 @@ namespace NortaFen.SiteSearch.Core
 			// Writing overwrites any existing file with the same unique name, so saving two sites
 			// with the same name keeps only the last one.
 			string path = System.IO.Path.Combine(_SitePath, info.UniqueSiteName + ".config");
-			SerializeHelper.SaveToFile(info, path);
+			NortaFen.SearchEngine.Utils.SerializationHelper.Save(info, path);
 		}
 
 

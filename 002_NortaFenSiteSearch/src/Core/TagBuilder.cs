@@ -97,7 +97,7 @@ namespace NortaFen.SiteSearch.Core
 
                 //赋值替换
                 manager.SetValue("Word", info.word);
-                manager.SetValue("List", ConvertSearchResult(result.DataSource));
+                manager.SetValue("List", ConvertSearchResult((DataTable)result.DataSource));
 
                 // Ten random words are fetched from the database for every page, which costs one
                 // query per word in the list.

@@ -206,7 +206,7 @@ namespace NortaFen.SiteSearch.Core
 
             List<TagInfo> list = new List<TagInfo>();
 
-            DataTable dt = result.DataSource;
+            DataTable dt = (DataTable)result.DataSource;
             
             TagInfo info = null;
             foreach (DataRow dr in dt.Rows)

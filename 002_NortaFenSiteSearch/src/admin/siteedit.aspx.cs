@@ -35,7 +35,7 @@ namespace NortaFen.SiteSearch.admin
 
                 // The free licence limits each edition to one non-special type, and it disables
                 // the advanced SQL and index inputs below.
-                if (LicenceHelper.Check() == LicenceHelper.Platform.Free)
+                if (LicenceHelper.Check() == LicenceVersion.Free)
                 {
                     List<SiteInfo> siteInfos = SiteFactory.GetAllNotSpec();
                     // Only an "add" request is checked against the limit; "edit" on the existing

@@ -29,7 +29,7 @@ namespace NortaFen.SiteSearch.tools
                 string wd=SERequest.GetString("term");
                 string tableid = SERequest.GetString("t");
                 string callback = SERequest.GetString("callback");
-                
+                Response.Write(callback + "(" + GetSearchJsArray(wd) + ")");
                 Response.Flush();
                 Response.End();
             }
