@@ -13,6 +13,7 @@ if [ -z "${SITE_ROOT:-}" ]; then
 fi
 export MONO_IOMAP=all
 run=$(mktemp -d)
+chmod 711 "$run"  # nginx workers (nobody when started as root) keep request bodies under it
 cat > "$run/nginx.conf" <<CONF
 daemon off;
 worker_processes 1;

@@ -125,7 +125,7 @@ namespace NortaFen.SiteSearch.Core
                     title = title.Replace("{author}", HttpUtility.HtmlEncode(dr["Author"].ToString()));
                     title = title.Replace("{thumbpic}", HttpUtility.HtmlEncode(dr["ThumbPicUrl"].ToString()));
                     title = title.Replace("{url}", HttpUtility.HtmlEncode(dr["Url"].ToString()));
-                    title = title.Replace("{mobileurl}", HttpUtility.HtmlEncode(dr["MobileUrl"].ToString()));
+                    title = title.Replace("{mobileurl}", HttpUtility.HtmlEncode(dt.Columns.Contains("MobileUrl") ? dr["MobileUrl"].ToString() : string.Empty));
                     sb.Append(title);
 
                 }
