@@ -3,6 +3,7 @@
 <html>
 <head>
     <meta charset="utf-8" />
+    <base href="<%= ResolveUrl("~/") %>" />
     <title><%= SearchModel.PageTitle %></title>
     <meta name="description" content="<%= SearchModel.PageDescription %>" />
 </head>

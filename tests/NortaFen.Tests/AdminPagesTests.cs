@@ -152,6 +152,7 @@ namespace NortaFen.Tests
                 Assert.Contains("updateindex.aspx?flag=2", build.Location);
                 Assert.Contains("索引更新完成", site.Host.Get("/admin/updateindex.aspx?flag=2&safecode=").Body);
                 Assert.Contains("/news/3.html", site.Host.Get("/search.aspx?q=" + HttpUtility.UrlEncode("新闻")).Body);
+                Assert.Equal(302, site.Host.Get("/admin/updateindex.aspx?flag=1&usn=news").Status);
 
                 Dictionary<string, string> form = Form(site.Host.Get("/admin/settings.aspx").Body);
                 form["chkIsAllowExtUpdateIndex"] = "on";
@@ -230,8 +231,15 @@ namespace NortaFen.Tests
                 Assert.Contains("生成成功", Click(site, "/admin/tag.aspx", list, "lnkBuildIndexHtml").Body);
                 Assert.True(File.Exists(Path.Combine(site.Host.Root, "tag", "index.html")));
 
+                string link = Regex.Match(Row(list, "北京25"), "href='([^']*)'").Groups[1].Value;
+                Assert.Contains("<h1 class=\"tag\">北京25</h1>", site.Host.Get(link).Body);
+
+                Click(site, "/admin/tag.aspx", list, PostBackTarget(Row(list, "北京24"), "lnkBuild"));
+                string page24 = Path.Combine(site.Host.Root, "tag", "b4", "24.html");
+                Assert.True(File.Exists(page24));
                 list = Click(site, "/admin/tag.aspx", list, PostBackTarget(Row(list, "北京24"), "lnkDelete")).Body;
                 Assert.DoesNotContain("北京24", list);
+                Assert.False(File.Exists(page24));
                 Assert.Contains("<b>24</b>", list);
 
                 File.Delete(page);

@@ -119,6 +119,9 @@ namespace NortaFen.Tests
             Assert.Equal(5, SiteFactory.Get("news").LastIndexDocId);
             Assert.Equal(7, IndexBuilder.BatchBuild(SiteFactory.Get("news"), 100, 0));
             Assert.Equal(0, IndexBuilder.BatchBuild(SiteFactory.Get("news"), 100, 0));
+            // An update that found nothing new leaves the index free for the next one.
+            Exec(conn, "INSERT INTO articles (title, body, pubdate, author, cate) VALUES ('北京新闻第13期', '正文', '2024-01-13', 'ed', 'a')");
+            Assert.Equal(1, IndexBuilder.BatchBuild(SiteFactory.Get("news"), 100, 0));
 
             List<DataRow> rows = Rows(new Searcher("news").Search(new SearchParameter { QueryString = "搜索引擎", PageSize = 20 }));
             Assert.Equal(8, rows.Count);
@@ -127,7 +130,7 @@ namespace NortaFen.Tests
             Assert.Contains("搜索引擎", first["Title"].ToString());
             Assert.DoesNotContain("<p>", first["Content"].ToString());
 
-            Assert.Equal(4, new Searcher("ALL").Search("北京").Count);
+            Assert.Equal(5, new Searcher("ALL").Search("北京").Count);
         }
 
         [Fact]
@@ -190,6 +193,17 @@ namespace NortaFen.Tests
 
             TagFactory.Delete(first.wordid);
             Assert.Null(TagFactory.Get(first.wordid));
+
+            // The tag source builds in memory mode: two tags wait, ten are indexed. A related tag
+            // keeps its word where the highlight splits it.
+            SiteFactory.SaveSpecSite();
+            Assert.Equal(0, IndexBuilder.BatchBuild(SiteFactory.GetTagSpecSite(), 100, 0));
+            foreach (string word in new[] { "北京旅游", "北京美食", "上海", "旅游", "美食", "中文", "搜索", "技术" })
+            {
+                TagFactory.Add(new TagInfo { word = word, wordpy = "X" });
+            }
+            Assert.Equal(10, IndexBuilder.BatchBuild(SiteFactory.GetTagSpecSite(), 100, 0));
+            Assert.Contains("北京旅游", TagFactory.GetSearchTagList("北京", 5).Select(t => t.word));
         }
 
         [Fact]

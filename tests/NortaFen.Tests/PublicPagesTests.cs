@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Web;
 using NortaFen.SiteSearch.Core;
 using Xunit;
 
@@ -231,11 +232,38 @@ namespace NortaFen.Tests
         [Fact]
         public void SoUrlGivesSearchResultsThroughModule()
         {
-            SiteResponse res = site.Get("/so/lantern/1.html");
+            try
+            {
+                fixture.WriteSettings(s => s.IsUrlrewrite = true);
+                SiteResponse res = site.Get("/so/lantern/1.html");
 
+                Assert.Equal(200, res.Status);
+                Assert.Equal(SearchTitles("q=lantern&p=1"), Titles(res.Body));
+                Assert.Contains("href=\"/so/lantern/2.html\"", res.Body);
+                Assert.Equal(new[] { "lantern blog entry" }, Titles(site.Get("/so/lantern/blog/1.html").Body));
+
+                // The search form and the category links of a /so/ page lead to result pages.
+                Assert.Equal(new[] { "kite blog entry" }, Titles(Follow("/so/lantern/2.html", "<form action=\"([^\"]*)\"", "?q=kite")));
+                Assert.Equal(Items(1, 3, 5, 7, 9, 11).OrderBy(t => t), Titles(Follow("/so/lantern/news/1.html", "href=\"([^\"]*Cate1=sport)\"", string.Empty)).OrderBy(t => t));
+            }
+            finally
+            {
+                fixture.WriteSettings(null);
+            }
+        }
+
+        /// <summary>
+        /// The page that a link (or form action, plus suffix) of path's page leads to, resolved as
+        /// a browser resolves it, base href included.
+        /// </summary>
+        private string Follow(string path, string linkPattern, string suffix)
+        {
+            string html = site.Get(path).Body;
+            Uri page = new Uri(new Uri(site.Url(path)), Regex.Match(html, "<base href=\"([^\"]*)\"").Groups[1].Value);
+            Uri target = new Uri(page, HttpUtility.HtmlDecode(Regex.Match(html, linkPattern).Groups[1].Value) + suffix);
+            SiteResponse res = site.Get(target.PathAndQuery);
             Assert.Equal(200, res.Status);
-            Assert.Equal(SearchTitles("q=lantern&p=1"), Titles(res.Body));
-            Assert.Equal(new[] { "lantern blog entry" }, Titles(site.Get("/so/lantern/blog/1.html").Body));
+            return res.Body;
         }
 
         [Fact]

@@ -14,8 +14,8 @@ namespace NortaFen.SiteSearch.Core
             {
                 return string.Empty;
             }
-            string text = Regex.Replace(html, @"<(script|style)[^>]*>.*?</\1>", " ", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-            text = Regex.Replace(text, "<[^>]*>", " ");
+            string text = Regex.Replace(html, @"<(script|style)[^>]*>.*?</\1>", string.Empty, RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            text = Regex.Replace(text, "<[^>]*>", string.Empty);
             text = HttpUtility.HtmlDecode(text);
             return Regex.Replace(text, @"\s+", " ").Trim();
         }

@@ -174,11 +174,13 @@ namespace NortaFen.SiteSearch.Core
             {
                 if (schemaTable.Rows.Count < 10)
                 {
+                    indexer.Close();
                     return 0;
                 }
             }
             else if (schemaTable.Rows.Count == 0)
             {
+                indexer.Close();
                 return 0;
             }
 

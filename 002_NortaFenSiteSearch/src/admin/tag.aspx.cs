@@ -75,12 +75,12 @@ namespace NortaFen.SiteSearch.admin
 
 
         /// <summary>
-        /// wordpy is not used; the page path depends only on the id, e.g. wordid 42 gives
-        /// "/42.html".
+        /// The page path that TagBuilder.BuildWordHtml writes, e.g. wordid 42 and wordpy "B" give
+        /// "/tag/b2/42.html".
         /// </summary>
         public string GetTagUrl(int wordid, string wordpy)
         {
-            return "/" + wordid + ".html";
+            return "/tag/" + new TagInfo { wordid = wordid, wordpy = wordpy }.tagpath;
         }
 
 
@@ -107,8 +107,7 @@ namespace NortaFen.SiteSearch.admin
                     // looked for.
                     if (tagInfo.lastbuildtime > 0)
                     {
-                        // The same GetTagUrl is used as when building, so the deleted file matches
-                        // the generated one.
+                        // GetTagUrl gives the path that TagBuilder.BuildWordHtml wrote.
                         string pageUrl = GetTagUrl(tagInfo.wordid, tagInfo.wordpy);
                         pageUrl = Server.MapPath("~" + pageUrl);
 
