@@ -148,8 +148,21 @@ namespace NortaFen.Tests
             // With a MUST field filter the word clauses only rank: every "tech" row matches, the best first.
             Assert.Equal(new[] { "1", "3" }, ((DataTable)new Searcher(name).Search(byCate).DataSource).Rows.Cast<DataRow>().Select(r => r["InfoId"].ToString()).ToArray());
 
+            // An index reader left open keeps its index files mapped into the process.
+            int maps = File.ReadAllLines("/proc/self/maps").Count(l => l.Contains(dir));
             SearchResult byId = new Searcher(name).SearchByInfoId(3);
             Assert.Equal("Lucene search engine", ((DataTable)byId.DataSource).Rows[0]["Title"]);
+            Assert.Equal(maps, File.ReadAllLines("/proc/self/maps").Count(l => l.Contains(dir)));
+
+            // A number range compares numbers: as text "10" sorts before "3" and "1" after it.
+            Index("p1", 1, new object[] { 10, "十", "十", "2024-05-01", "tech" }, new object[] { 25, "廿五", "廿五", "2024-05-01", "tech" });
+            // The filter is internal; the Lucene types are taken from the assembly it was bound to.
+            Type range = typeof(Searcher).Assembly.GetType("NortaFen.SearchEngine.Search.CustomRangeFilter");
+            Func<string, object[], dynamic> lucene = (type, args) => Activator.CreateInstance(range.BaseType.Assembly.GetType("Lucene.Net." + type), args);
+            dynamic searcher = lucene("Search.IndexSearcher", new[] { range.BaseType.Assembly.GetType("Lucene.Net.Store.FSDirectory").GetMethod("GetDirectory").Invoke(null, new object[] { Path.Combine(dir, "p1"), false }) });
+            dynamic hits = searcher.Search(lucene("Search.TermQuery", new[] { lucene("Index.Term", new object[] { "Cate", "tech" }) }), (dynamic)Activator.CreateInstance(range, "InfoId", "3", "12", FieldValueType.Integer), lucene("Search.Sort", new object[0]));
+            Assert.Equal(new[] { "10", "3" }, Enumerable.Range(0, (int)hits.Length()).Select(i => (string)hits.Doc(i).GetField("InfoId").StringValue()).OrderBy(s => s).ToArray());
+            searcher.Close();
         }
 
         [Fact]
@@ -187,13 +200,23 @@ namespace NortaFen.Tests
             entry.AddField(title);
             entry.AddIndexPath("p1", Path.Combine(dir, "p1"));
             entry.SearchFields = new string[] { "Title" };
-            entry.HighlightPreTag = "<b>";
-            entry.HighlightPostTag = "</b>";
+            entry.HighlightPreTag = "<span class=\"hl\">";
+            entry.HighlightPostTag = "</span>";
+            id.IsInResult = false;
+            id.Boost = 2.5f;
+            SchemaEntry copy = entry.Clone();
+            copy.RemoveField("Title");
+            copy.AddIndexPath("p2", "p2");
+            Assert.True(entry.FieldExists("Title"));
+            Assert.Null(entry.GetIndexPath("p2"));
             entry.AddToSchemaer();
+            Schemaer.LuceneLockDir = dir;
+            Assert.Equal(dir, Schemaer.LuceneLockDir);
 
             string file = Path.Combine(dir, "searchengine.config");
             Schemaer.SaveConfig(file, false);
             Assert.True(Schemaer.ValidateConfig(file));
+            Schemaer.SaveConfig(file, false);
 
             Schemaer.LoadConfig(file);
             SchemaEntry loaded = Schemaer.GetEntry(name);
@@ -204,7 +227,9 @@ namespace NortaFen.Tests
             Assert.Equal(FieldValueType.Integer, loaded.GetField("InfoId").ValueType);
             Assert.Equal(FieldIndexType.NO, loaded.GetField("UniqueSiteName").IndexType);
             Assert.False(loaded.GetField("UniqueSiteName").IsHighlight);
-            Assert.Equal("<b>", loaded.HighlightPreTag);
+            Assert.Equal("<span class=\"hl\">", loaded.HighlightPreTag);
+            Assert.False(loaded.GetField("InfoId").IsInResult);
+            Assert.Equal(2.5f, loaded.GetField("InfoId").Boost);
 
             string broken = Path.Combine(dir, "broken.config");
             File.WriteAllText(broken, File.ReadAllText(file).Replace("indextype=\"tokenized\"", "indextype=\"fuzzy\""));

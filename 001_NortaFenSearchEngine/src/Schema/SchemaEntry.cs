@@ -197,7 +197,10 @@ namespace NortaFen.SearchEngine.Schema
         /// <summary>开辟一块内存克隆对象的副本</summary>       
         public SchemaEntry Clone()
         {
-            return (SchemaEntry)this.MemberwiseClone();
+            SchemaEntry entry = (SchemaEntry)this.MemberwiseClone();
+            entry.fields = new Dictionary<string, Field>(this.fields);
+            entry.indexPaths = new Dictionary<string, string>(this.indexPaths);
+            return entry;
         }
 
         /// <summary>检查指定字段名是否存在</summary>

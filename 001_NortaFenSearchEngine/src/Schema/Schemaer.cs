@@ -37,13 +37,17 @@ namespace NortaFen.SearchEngine.Schema
             get { return entries; }
         }
 
+        private static string luceneLockDir;
+
         /// <summary>锁文件夹：Lucene.net 的锁文件所在的文件夹</summary>
         public static string LuceneLockDir
         {
             get
             {
-                // The app setting, when present, takes precedence over the Lucene default lock
-                // directory.
+                // A value set here, then the app setting, takes precedence over the Lucene default
+                // lock directory.
+                if (!string.IsNullOrEmpty(luceneLockDir))
+                    return luceneLockDir;
                 if (!string.IsNullOrEmpty(System.Configuration.ConfigurationManager.AppSettings["Lucene.Net.lockDir"]))
                     return System.Configuration.ConfigurationManager.AppSettings["Lucene.Net.lockDir"];
                 return FSDirectory.LOCK_DIR;
@@ -52,7 +56,7 @@ namespace NortaFen.SearchEngine.Schema
             set
             {
                 if (!string.IsNullOrEmpty(value))
-                    System.Configuration.ConfigurationManager.AppSettings.Add("Lucene.Net.lockDir", value);
+                    luceneLockDir = value;
             }
         }
 
@@ -186,8 +190,6 @@ namespace NortaFen.SearchEngine.Schema
             schemaSet.Add("", xsdReader);
             settings.Schemas.Add(schemaSet);
 
-            // The file reader is never closed here, so the file handle stays open until the reader
-            // is collected.
             XmlReader filereader = XmlReader.Create(filename, settings);
             XmlDocument doc = new XmlDocument();
             try
@@ -205,6 +207,7 @@ namespace NortaFen.SearchEngine.Schema
             finally
             {
                 doc = null;
+                filereader.Close();
             }
         }
 
@@ -240,7 +243,7 @@ namespace NortaFen.SearchEngine.Schema
                     entry.Name = node.GetAttribute("name", "");
 
                     //添加索引字段
-                    XPathNodeIterator childIterator = root.Select(string.Format("//schemaentry[@name='{0}']/indexfields/field", entry.Name));
+                    XPathNodeIterator childIterator = iterator.Current.Select("indexfields/field");
                     while (childIterator.MoveNext())
                     {
                         node = childIterator.Current;
@@ -251,14 +254,14 @@ namespace NortaFen.SearchEngine.Schema
                         // Any value other than "no", including a missing attribute, counts as yes.
                         bool isHighlight = node.GetAttribute("highlight", "") == "no" ? false : true;
                         bool isInResult = node.GetAttribute("inresult", "") == "no" ? false : true;
-                        // int.Parse and float.Parse use the current culture and throw when the
-                        // attribute is missing; the exception is rethrown as a SchemaException.
+                        // int.Parse uses the current culture and both throw when the attribute is
+                        // missing; the exception is rethrown as a SchemaException.
                         int summaryLength = int.Parse(node.GetAttribute("summarylength", ""));
-                        float boost = float.Parse(node.GetAttribute("boost", ""));
+                        float boost = float.Parse(node.GetAttribute("boost", ""), System.Globalization.CultureInfo.InvariantCulture);
                         entry.AddField(new Field(name, fieldValueType, fieldIndexType, fieldStoreType, isHighlight, isInResult, boost, summaryLength));
                     }
                     //添加路径
-                    childIterator = root.Select(string.Format("//schemaentry[@name='{0}']/indexpaths/path", entry.Name));
+                    childIterator = iterator.Current.Select("indexpaths/path");
                     while (childIterator.MoveNext())
                     {
                         node = childIterator.Current;
@@ -266,7 +269,7 @@ namespace NortaFen.SearchEngine.Schema
                     }
 
                     //添加索引搜索字段
-                    childIterator = root.Select(string.Format("//schemaentry[@name='{0}']/searchfields/field", entry.Name));
+                    childIterator = iterator.Current.Select("searchfields/field");
                     List<string> searchFields = new List<string>();
                     while (childIterator.MoveNext())
                     {
@@ -279,22 +282,22 @@ namespace NortaFen.SearchEngine.Schema
                     entry.SearchFields = searchFields.ToArray();
 
                     //属性设置
-                    node = root.SelectSingleNode(string.Format("//schemaentry[@name='{0}']/properties/highlight", entry.Name));
+                    node = iterator.Current.SelectSingleNode("properties/highlight");
                     if (node != null)
                     {
                         entry.HighlightPreTag = node.GetAttribute("pretag", "");
                         entry.HighlightPostTag = node.GetAttribute("posttag", "");
                     }
-                    node = root.SelectSingleNode(string.Format("//schemaentry[@name='{0}']/properties/maxfieldlength", entry.Name));
+                    node = iterator.Current.SelectSingleNode("properties/maxfieldlength");
                     if (node != null)
                         entry.MaxFieldLength = int.Parse(node.Value);
-                    node = root.SelectSingleNode(string.Format("//schemaentry[@name='{0}']/properties/maxbuffereddocs", entry.Name));
+                    node = iterator.Current.SelectSingleNode("properties/maxbuffereddocs");
                     if (node != null)
                         entry.MaxBufferedDocs = int.Parse(node.Value);
-                    node = root.SelectSingleNode(string.Format("//schemaentry[@name='{0}']/properties/mergefactor", entry.Name));
+                    node = iterator.Current.SelectSingleNode("properties/mergefactor");
                     if (node != null)
                         entry.MergeFactor = int.Parse(node.Value);
-                    node = root.SelectSingleNode(string.Format("//schemaentry[@name='{0}']/properties/usecompoundfile", entry.Name));
+                    node = iterator.Current.SelectSingleNode("properties/usecompoundfile");
                     if (node != null)
                         entry.SetUseCompoundFile = node.Value == "yes" ? true : false;
 
@@ -354,23 +357,27 @@ namespace NortaFen.SearchEngine.Schema
                 {
                     if (fi.IsHighlight)
                     {
-                        // inresult, boost and the property values other than highlight are not
-                        // written, so after a save and reload they fall back to their defaults.
-                        sb.AppendLine(string.Format("  <field name=\"{0}\" indextype=\"{1}\" storetype=\"{2}\" valuetype=\"{3}\" highlight=\"yes\" summarylength=\"{4}\" />"
+                        // The property values other than highlight are not written, so after a
+                        // save and reload they fall back to their defaults.
+                        sb.AppendLine(string.Format("  <field name=\"{0}\" indextype=\"{1}\" storetype=\"{2}\" valuetype=\"{3}\" highlight=\"yes\" summarylength=\"{4}\" inresult=\"{5}\" boost=\"{6}\" />"
                                                 , fi.Name
                                                 , fi.IndexType.ToString().ToLower()
                                                 , fi.StoreType.ToString().ToLower()
                                                 , fi.ValueType.ToString().ToLower()
                                                 , fi.SummaryLength.ToString()
+                                                , fi.IsInResult ? "yes" : "no"
+                                                , fi.Boost.ToString(System.Globalization.CultureInfo.InvariantCulture)
                                                 ));
                     }
                     else
                     {
-                        sb.AppendLine(string.Format("  <field name=\"{0}\" indextype=\"{1}\" storetype=\"{2}\" valuetype=\"{3}\" />"
+                        sb.AppendLine(string.Format("  <field name=\"{0}\" indextype=\"{1}\" storetype=\"{2}\" valuetype=\"{3}\" inresult=\"{4}\" boost=\"{5}\" />"
                                                 , fi.Name
                                                 , fi.IndexType.ToString().ToLower()
                                                 , fi.StoreType.ToString().ToLower()
                                                 , fi.ValueType.ToString().ToLower()
+                                                , fi.IsInResult ? "yes" : "no"
+                                                , fi.Boost.ToString(System.Globalization.CultureInfo.InvariantCulture)
                                                 ));
                     }
                 }
@@ -378,7 +385,7 @@ namespace NortaFen.SearchEngine.Schema
                 sb.AppendLine(" <indexpaths>");
                 foreach (KeyValuePair<string, string> kp in entry.IndexPaths)
                 {
-                    sb.AppendLine(string.Format("  <path name=\"{0}\" path=\"{1}\" />", kp.Key, kp.Value));
+                    sb.AppendLine(string.Format("  <path name=\"{0}\" path=\"{1}\" />", System.Security.SecurityElement.Escape(kp.Key), System.Security.SecurityElement.Escape(kp.Value)));
                 }
                 sb.AppendLine(" </indexpaths>");
                 sb.AppendLine(" <searchfields>");
@@ -391,8 +398,8 @@ namespace NortaFen.SearchEngine.Schema
                 sb.AppendLine(" </searchfields>");
                 sb.AppendLine(" <properties>");
                 sb.AppendLine(string.Format("  <highlight pretag=\"{0}\" posttag=\"{1}\" />"
-                            , entry.HighlightPreTag.Replace(">", "&gt;").Replace("<", "&lt;")
-                            , entry.HighlightPostTag.Replace(">", "&gt;").Replace("<", "&lt;")
+                            , System.Security.SecurityElement.Escape(entry.HighlightPreTag)
+                            , System.Security.SecurityElement.Escape(entry.HighlightPostTag)
                             ));
                 sb.AppendLine(" </properties>");
 
@@ -400,7 +407,7 @@ namespace NortaFen.SearchEngine.Schema
             }
             if (!string.IsNullOrEmpty(ExtDictPath))
             {
-                sb.AppendLine(string.Format("<extdictpath path=\"{0}\" />", ExtDictPath));
+                sb.AppendLine(string.Format("<extdictpath path=\"{0}\" />", System.Security.SecurityElement.Escape(ExtDictPath)));
             }
 
             sb.AppendLine(string.Format("<indexwordsegmentmode mode=\"{0}\" />", Schemaer.IndexWordSegmentMode));

@@ -40,9 +40,10 @@ namespace NortaFen.SearchEngine.Search
             //BitArray是一个位图（bitmap）,它内部有个int[]，每一个int32都存有32个bit的信息
             BitArray bits = new BitArray((reader.MaxDoc() % 64 == 0 ? reader.MaxDoc() / 64 : reader.MaxDoc() / 64 + 1) * 64);
 
-            // The enumerator starts at the first term at or after lowerTerm in text order, or at
-            // the field's first term when there is no lower bound.
-            TermEnum enumerator = (lowerTerm != null ? reader.Terms(new Term(fieldName, lowerTerm)) : reader.Terms(new Term(fieldName, "")));
+            // For text the enumerator starts at the first term at or after lowerTerm. Other value
+            // types do not follow text order ("10" comes before "9"), so they start at the
+            // field's first term, as does a range with no lower bound.
+            TermEnum enumerator = (lowerTerm != null && (valueType == FieldValueType.String || valueType == FieldValueType.Text) ? reader.Terms(new Term(fieldName, lowerTerm)) : reader.Terms(new Term(fieldName, "")));
 
             try
             {
@@ -65,13 +66,11 @@ namespace NortaFen.SearchEngine.Search
                         Term term = enumerator.Term();
                         if (term != null && term.Field().Equals(fieldName))
                         {
-                            // While checkLower is set, terms not strictly greater than lowerTerm
-                            // are skipped. The first term that passes clears it, so later terms
-                            // are not compared with the lower bound.
-                            if (!checkLower || lowerTerm == null || Compare(term.Text(), lowerTerm) > 0)
+                            // Every term is compared with the lower bound; when checkLower is set
+                            // (exclusive bound), a term equal to lowerTerm is skipped too.
+                            if (lowerTerm == null || Compare(term.Text(), lowerTerm) > (checkLower ? 0 : -1))
                             {
                                 bool InRange = true;
-                                checkLower = false;
                                 if (upperTerm != null)
                                 {
                                     // A term above upperTerm is skipped but the scan does not

@@ -218,13 +218,14 @@ namespace NortaFen.SearchEngine.Search
         {
 
             Stopwatch sw = new Stopwatch();
+            MultiSearcher searcher = null;
             // Any failure here, including having no index paths, is swallowed and returned as
             // null, unlike Search.
             try
             {
                 sw.Start();
 
-                MultiSearcher searcher = GetSearcher();
+                searcher = GetSearcher();
 
                 // The id must be indexed as one untokenized term holding its decimal text, e.g. 42
                 // as "42".
@@ -236,6 +237,10 @@ namespace NortaFen.SearchEngine.Search
 
             }
             catch { }
+            finally
+            {
+                if (searcher != null) searcher.Close();
+            }
             return null;
         }
 
