@@ -155,6 +155,7 @@ namespace NortaFen.Tests
             SettingInfo settings = SettingFactory.Get();
             settings.TagDbType = "mysql";
             settings.TagDbConnectionString = conn;
+            settings.TagListCount = 2;
             SettingFactory.Save(settings);
             Assert.Equal(conn, SettingFactory.Get().TagDbConnectionString);
 
@@ -186,6 +187,10 @@ namespace NortaFen.Tests
             Assert.Contains("分词", wordPage);
             TagBuilder.BuildListHtml("S", new List<TagInfo> { first });
             Assert.Contains("搜索引擎", File.ReadAllText(Path.Combine(BaseDir, "tag", "S", "index.html")));
+            // Two words a page (TagListCount): the third word is on page 2 only.
+            TagBuilder.BuildListHtml("B", new List<TagInfo> { first, first, TagFactory.Get(first.wordid + 1) });
+            Assert.DoesNotContain("北京", File.ReadAllText(Path.Combine(BaseDir, "tag", "B", "index.html")));
+            Assert.Contains("北京", File.ReadAllText(Path.Combine(BaseDir, "tag", "B", "2.html")));
             TagBuilder.BuildIndexHtml(TagFactory.GetLatestListForNew(10));
             string index = File.ReadAllText(Path.Combine(BaseDir, "tag", "index.html"));
             Assert.Contains("北京", index);
@@ -210,6 +215,8 @@ namespace NortaFen.Tests
         public void XmlJsonAndJsOutputsReturnTheHits()
         {
             SaveSite(2);
+            // Before the index is built the search fails, and so does the output.
+            Assert.ThrowsAny<Exception>(() => OutputFactory.BuildOutputXml("北京", 1, 10, false, false, "", "", 0, 0));
             IndexBuilder.BatchBuild(SiteFactory.Get("news"), 100, 0);
 
             string xml = OutputFactory.BuildOutputXml("北京", 1, 10, false, false, "", "", 0, 0);
@@ -222,6 +229,20 @@ namespace NortaFen.Tests
             // The first hit is the page itself and is left out.
             Assert.Equal(3, html.Split(new[] { "<li>" }, StringSplitOptions.RemoveEmptyEntries).Length);
             Assert.Contains("/news/2024/", html);
+
+            // Outputs without highlighting leave the shared entries' tags alone while they run.
+            bool blanked = false, done = false;
+            System.Threading.Thread poll = new System.Threading.Thread(() => { while (!done) blanked |= Schemaer.GetEntry("ALL").HighlightPreTag == "" || Schemaer.GetEntry("news").HighlightPreTag == ""; });
+            poll.Start();
+            for (int i = 0; i < 20; i++)
+            {
+                OutputFactory.BuildOutputXml("北京", 1, 10, false, false, "", "", 0, 0);
+                JsOutputFactory.BuildOutputHtml(JsOutputFactory.Get("related"), "北京", 5, 0, 0, 0);
+                new NortaFen.SiteSearch.tools.sgjsonp().GetSearchJsArray("北京");
+            }
+            done = true;
+            poll.Join();
+            Assert.False(blanked);
         }
 
         [Fact]

@@ -65,6 +65,7 @@ namespace NortaFen.Tests
                     Db.Execute("INSERT INTO se_news VALUES (14, '红灯笼展览', '城里的红灯笼展览开幕', '2015-05-01 10:00:00', 'Reporter Wu', 'city')");
                     Db.Execute("INSERT INTO se_blog VALUES (1, 'lantern blog entry', 'my notes', '2015-06-01 10:00:00', 'Blogger Li')");
                     Db.Execute("INSERT INTO se_blog VALUES (2, 'kite blog entry', 'kite notes', '2015-06-02 10:00:00', 'Blogger Li')");
+                    Db.Execute("INSERT INTO se_blog VALUES (3, 'paper \"crane\" notes', 'folding', '2015-06-03 10:00:00', 'Blogger Li')");
 
                     Site = new SiteHost();
                     Db.Execute(File.ReadAllText(Path.Combine(Site.DataPath, "sql", "se_tags.mysql.sql")));
@@ -307,6 +308,7 @@ namespace NortaFen.Tests
                 string[] titles = body.Substring(4, body.Length - 6).Split(',');
                 Assert.Equal(10, titles.Length);
                 Assert.All(titles, t => Assert.StartsWith("\"lantern ", t));
+                Assert.Equal("cb([\"paper \\\"crane\\\" notes\"])", site.Get("/tools/sgJsonp.aspx?term=crane&callback=cb").Body);
 
                 fixture.WriteSettings(s => s.IsAutoCompleteSearchKw = false);
                 SiteResponse off = site.Get("/tools/sgJsonp.aspx?term=lantern&callback=cb");
@@ -316,6 +318,31 @@ namespace NortaFen.Tests
             finally
             {
                 fixture.WriteSettings(null);
+            }
+        }
+
+        [Fact]
+        public void AdminLoginCookieIsSignedWithASavedSaltAndKeptByOtherValues()
+        {
+            SiteResponse login = site.PostBack("/admin/adminlogin.aspx", site.Get("/admin/adminlogin.aspx").Body,
+                new Dictionary<string, string> { { "txtUserName", "admin" }, { "txtPassword", "admin" }, { "btnLogin", "submit" } });
+            Assert.Equal(302, login.Status);
+            Assert.Equal(200, site.Get("/admin/admincp.aspx").Status);
+            SettingInfo saved = (SettingInfo)NortaFen.SearchEngine.Utils.SerializationHelper.Load(typeof(SettingInfo), Path.Combine(site.DataPath, "settings.config"));
+            Assert.True(saved.LoginCookieSalt.Length > 1);
+
+            HttpCookie cookie = new HttpCookie("nortafensitesearch", "username=admin&auth=a1");
+            HttpContext.Current = new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(TextWriter.Null));
+            try
+            {
+                HttpContext.Current.Request.Cookies.Add(cookie);
+                Security.WriteCHInfoToCookie("info");
+                Assert.Equal("admin", HttpContext.Current.Response.Cookies["nortafensitesearch"].Values["username"]);
+                Assert.Equal("info", HttpContext.Current.Response.Cookies["nortafensitesearch"].Values["znschinfo"]);
+            }
+            finally
+            {
+                HttpContext.Current = null;
             }
         }
 

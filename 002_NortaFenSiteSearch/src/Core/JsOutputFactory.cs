@@ -77,7 +77,7 @@ namespace NortaFen.SiteSearch.Core
             {
                 return string.Empty;
             }
-            var entry = NortaFen.SearchEngine.Schema.Schemaer.Entries[info.Site];
+            var entry = NortaFen.SearchEngine.Schema.Schemaer.Entries[info.Site].Clone();
             var highlightPre = entry.HighlightPreTag;
             var highlightPost = entry.HighlightPostTag;
             entry.HighlightPreTag = string.Empty;
@@ -105,12 +105,12 @@ namespace NortaFen.SiteSearch.Core
                 para.QueryString = string.IsNullOrEmpty(words) ? q : words;
                 if (day > 0)
                 {
-                    para.Filter = new SearchParameter.ResultFilter("PublishDate", DateTime.Now.AddDays(-day).ToString("yyyyMMdd"), DateTime.Now.ToString("yyyyMMdd"));
+                    para.Filter = new SearchParameter.ResultFilter("PublishDate", DateTime.Now.AddDays(-day).ToString("yyyyMMdd"), DateTime.Now.AddDays(1).ToString("yyyyMMdd"));
                 }
 
                 para.ExQueryStrings.Clear();
                 para.ExQueryStrings.Add(para.QueryString);
-                DataTable dt = (DataTable)new Searcher(info.Site).Search(para).DataSource;
+                DataTable dt = (DataTable)new Searcher(info.Site) { SchemaEntry = entry }.Search(para).DataSource;
                 int i = 0;
                 foreach (DataRow dr in dt.Rows)
                 {
@@ -130,7 +130,7 @@ namespace NortaFen.SiteSearch.Core
 
                 }
             }
-            catch { }
+            catch { throw; }
             entry.HighlightPreTag = highlightPre;
             entry.HighlightPostTag = highlightPost;
             string outStr = string.Empty;

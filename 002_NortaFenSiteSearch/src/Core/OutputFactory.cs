@@ -19,7 +19,7 @@ namespace NortaFen.SiteSearch.Core
         {
             string useSite = site == string.Empty ? "ALL" : site;
 
-            SchemaEntry se = Schemaer.Entries[useSite];
+            SchemaEntry se = Schemaer.Entries[useSite].Clone();
             string tmPreTag = se.HighlightPreTag;
             string tmPostTag = se.HighlightPostTag;
             if (!isHighlight)
@@ -53,6 +53,7 @@ namespace NortaFen.SiteSearch.Core
                     prams.Filter=new SearchParameter.ResultFilter("PublishDate", DateTime.Now.AddDays(-dayfilter).ToString("yyyyMMdd"), DateTime.Now.AddDays(1).ToString("yyyyMMdd"));
                 }
                 Searcher sercher = new Searcher(useSite);
+                sercher.SchemaEntry = se;
                 SearchResult res = sercher.Search(prams);
                 DataTable dt = (DataTable)res.DataSource;
 
@@ -71,14 +72,14 @@ namespace NortaFen.SiteSearch.Core
                 {
                     xmlBuilder.AppendLine("    <doc>");
                     xmlBuilder.AppendLine(string.Format("      <infoid>{0}</infoid>", ri["InfoId"].ToString()));
-                    xmlBuilder.AppendLine(string.Format("      <title><![CDATA[{0}]]></title>", ri["Title"].ToString()));
-                    xmlBuilder.AppendLine(string.Format("      <content><![CDATA[{0}]]></content>", ri["Content"].ToString()));
+                    xmlBuilder.AppendLine(string.Format("      <title><![CDATA[{0}]]></title>", ri["Title"].ToString().Replace("]]>", "]]]]><![CDATA[>")));
+                    xmlBuilder.AppendLine(string.Format("      <content><![CDATA[{0}]]></content>", ri["Content"].ToString().Replace("]]>", "]]]]><![CDATA[>")));
                     xmlBuilder.AppendLine(string.Format("      <publishdate>{0}</publishdate>", ParseDate(ri["PublishDate"].ToString())));
-                    xmlBuilder.AppendLine(string.Format("      <author><![CDATA[{0}]]></author>", ri["Author"].ToString()));
-                    xmlBuilder.AppendLine(string.Format("      <thumbpicurl><![CDATA[{0}]]></thumbpicurl>", ri["ThumbPicUrl"].ToString()));
-                    xmlBuilder.AppendLine(string.Format("      <url><![CDATA[{0}]]></url>", ri["Url"].ToString()));
-                    xmlBuilder.AppendLine(string.Format("      <customcontent><![CDATA[{0}]]></customcontent>", ri["CustomContent"].ToString()));
-                    xmlBuilder.AppendLine(string.Format("      <sitename><![CDATA[{0}]]></sitename>", GetSiteName(ri["UniqueSiteName"].ToString())));
+                    xmlBuilder.AppendLine(string.Format("      <author><![CDATA[{0}]]></author>", ri["Author"].ToString().Replace("]]>", "]]]]><![CDATA[>")));
+                    xmlBuilder.AppendLine(string.Format("      <thumbpicurl><![CDATA[{0}]]></thumbpicurl>", ri["ThumbPicUrl"].ToString().Replace("]]>", "]]]]><![CDATA[>")));
+                    xmlBuilder.AppendLine(string.Format("      <url><![CDATA[{0}]]></url>", ri["Url"].ToString().Replace("]]>", "]]]]><![CDATA[>")));
+                    xmlBuilder.AppendLine(string.Format("      <customcontent><![CDATA[{0}]]></customcontent>", ri["CustomContent"].ToString().Replace("]]>", "]]]]><![CDATA[>")));
+                    xmlBuilder.AppendLine(string.Format("      <sitename><![CDATA[{0}]]></sitename>", GetSiteName(ri["UniqueSiteName"].ToString()).Replace("]]>", "]]]]><![CDATA[>")));
                     xmlBuilder.AppendLine("    </doc>");
                 }
                 xmlBuilder.AppendLine("  </results>");
@@ -86,7 +87,7 @@ namespace NortaFen.SiteSearch.Core
             }
             catch
             {
-                
+                throw;
             }
             se.HighlightPreTag = tmPreTag;
             se.HighlightPostTag = tmPostTag;

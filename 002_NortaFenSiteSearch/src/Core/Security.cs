@@ -1,4 +1,5 @@
 using System;
+using System.Security.Cryptography;
 using System.Web;
 
 namespace NortaFen.SiteSearch.Core
@@ -89,7 +90,7 @@ namespace NortaFen.SiteSearch.Core
 
         public static void WriteCHInfoToCookie(string info)
         {
-            HttpCookie hc = new HttpCookie(CookieName);
+            HttpCookie hc = HttpContext.Current.Request.Cookies[CookieName] ?? new HttpCookie(CookieName);
             hc.Values["znschinfo"] = info;
             HttpContext.Current.Response.AppendCookie(hc);
         }
@@ -111,7 +112,13 @@ namespace NortaFen.SiteSearch.Core
             {
                 return Utils.MD5("se" + username + setting.LoginCookieSalt);
             }
-            return Utils.MD5("se" + username + "YOUR_DEFAULT_COOKIE_SALT");
+            // No salt (or a one-character one) is configured: a random one is made once and saved
+            // in the settings.
+            byte[] salt = new byte[16];
+            new RNGCryptoServiceProvider().GetBytes(salt);
+            setting.LoginCookieSalt = Convert.ToBase64String(salt);
+            SettingFactory.Save(setting);
+            return Utils.MD5("se" + username + setting.LoginCookieSalt);
         }
 
         static string CookieName = "nortafensitesearch";

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Text;
 using NortaFen.SearchEngine;
 using NortaFen.SearchEngine.Schema;
@@ -66,16 +67,15 @@ namespace NortaFen.SiteSearch.Core
             // the previous word before Process runs.
             TemplateManager manager = new TemplateManager(Template.FromString("wordtemplate", templatecontent));
 
-            SchemaEntry schemaEntry = Schemaer.Entries["ALL"];
+            SchemaEntry schemaEntry = Schemaer.Entries["ALL"].Clone();
 
             string oldHighlightPreTag = schemaEntry.HighlightPreTag;
             string oldHighlightPostTag = schemaEntry.HighlightPostTag;
 
             SettingInfo settings = SettingFactory.Get();
 
-            // Highlight tags are blanked on the shared "ALL" schema entry so that tag pages get
-            // plain text. If anything in the loop throws, the restore below is skipped and the
-            // entry keeps empty tags.
+            // Highlight tags are blanked on a copy of the "ALL" schema entry that the searches
+            // below use, so that tag pages get plain text and the shared entry is left as it is.
             schemaEntry.HighlightPreTag = string.Empty;
             schemaEntry.HighlightPostTag = string.Empty;
             foreach (TagInfo info in list)
@@ -93,7 +93,7 @@ namespace NortaFen.SiteSearch.Core
                 parameter.ExQueryStrings.Add(parameter.QueryString);
                 parameter.PageIndex = 1;
 
-                SearchResult result = new Searcher("ALL").Search(parameter);
+                SearchResult result = new Searcher("ALL") { SchemaEntry = schemaEntry }.Search(parameter);
 
                 //赋值替换
                 manager.SetValue("Word", info.word);
@@ -110,8 +110,7 @@ namespace NortaFen.SiteSearch.Core
                 WriteHtmlFile(savepath, htmlcontent);
             }
 
-            // This puts back the highlight tags saved before the loop so that later searches on
-            // "ALL" highlight again.
+            // This puts back the highlight tags saved before the loop on the copy.
             schemaEntry.HighlightPreTag = oldHighlightPreTag;
             schemaEntry.HighlightPostTag = oldHighlightPostTag;
 
@@ -201,12 +200,12 @@ namespace NortaFen.SiteSearch.Core
             if (totalpages == 0)
                 totalpages = 1;
 
-            // Every page is given the whole list. Only the pager changes from page to page; the
-            // list itself is not sliced by pageindex.
+            // Each page is given its own slice of pagesize words of the list (the whole list when
+            // pagesize is not positive), with the pager for that page.
             for (int pageindex = 1; pageindex <= totalpages; pageindex++) {
                 //赋值替换
                 manager.SetValue("Firstpy", listno_str);
-                manager.SetValue("List", list);
+                manager.SetValue("List", list.Skip((pageindex - 1) * pagesize).Take(pagesize > 0 ? pagesize : totalcount).ToList());
                 manager.SetValue("Pager", BuildPager(totalcount, pagesize, pageindex, "{0}.html"));
                 //输出内容
                 string htmlcontent = manager.Process();
@@ -274,14 +273,15 @@ namespace NortaFen.SiteSearch.Core
             }
 
             StringBuilder pagerstr = new StringBuilder("");
-            // At most the first 5 page numbers are linked. With 12 pages, pages 6 to 12 get no
-            // links, and when the current page is past 5 none of the numbers is marked as current.
+            // At most 5 page numbers are linked, in a window around the current page: with 12
+            // pages, page 8 shows 6 to 10 with 8 marked as current.
             int pagecount = 5;
             if (totalpages < pagecount) {
                 pagecount = totalpages;
             }
+            int startpage = Math.Max(1, Math.Min(pageindex - 2, totalpages - pagecount + 1));
 
-            for (int i = 1; i <= pagecount; i++)
+            for (int i = startpage; i < startpage + pagecount; i++)
             {
                 if (i == pageindex)
                 {

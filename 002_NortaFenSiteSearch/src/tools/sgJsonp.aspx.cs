@@ -40,7 +40,7 @@ namespace NortaFen.SiteSearch.tools
             {
                 SiteFactory.ReLoadSchema();
             }
-            NortaFen.SearchEngine.Schema.SchemaEntry schemaentry = NortaFen.SearchEngine.Schema.Schemaer.Entries["ALL"];
+            NortaFen.SearchEngine.Schema.SchemaEntry schemaentry = NortaFen.SearchEngine.Schema.Schemaer.Entries["ALL"].Clone();
             string hiprest = schemaentry.HighlightPreTag;
             string hioststr = schemaentry.HighlightPostTag;
             schemaentry.HighlightPreTag = string.Empty;
@@ -54,7 +54,7 @@ namespace NortaFen.SiteSearch.tools
             search.ExQueryStrings.Clear();
             search.IsFuzzy = true;
             search.ExQueryStrings.Add(wd);
-            SearchResult result = new Searcher("ALL").Search(search);
+            SearchResult result = new Searcher("ALL") { SchemaEntry = schemaentry }.Search(search);
             schemaentry.HighlightPreTag = hiprest;
             schemaentry.HighlightPostTag = hioststr;
             DataTable dt = (DataTable)result.DataSource;
@@ -62,7 +62,7 @@ namespace NortaFen.SiteSearch.tools
             string sp = string.Empty;
             foreach (DataRow row in dt.Rows)
             {
-                re = re + sp+"\"" + row["Title"] + "\"";
+                re = re + sp + HttpUtility.JavaScriptStringEncode(row["Title"].ToString(), true);
                 sp = ",";
             }
             re = re + "]";

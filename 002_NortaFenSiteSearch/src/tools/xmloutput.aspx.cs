@@ -33,6 +33,15 @@ namespace NortaFen.SiteSearch.tools
                 }
                 //接口参数
                 string encoding = SERequest.GetQueryString("e").Trim();
+                try
+                {
+                    Encoding.GetEncoding(encoding);
+                }
+                catch (ArgumentException)
+                {
+                    // No or an unknown encoding name: the default, UTF-8, is used.
+                    encoding = string.Empty;
+                }
                 string q = string.Empty;
                 if (string.IsNullOrEmpty(encoding))
                 {
