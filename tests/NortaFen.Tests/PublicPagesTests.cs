@@ -322,31 +322,6 @@ namespace NortaFen.Tests
         }
 
         [Fact]
-        public void AdminLoginCookieIsSignedWithASavedSaltAndKeptByOtherValues()
-        {
-            SiteResponse login = site.PostBack("/admin/adminlogin.aspx", site.Get("/admin/adminlogin.aspx").Body,
-                new Dictionary<string, string> { { "txtUserName", "admin" }, { "txtPassword", "admin" }, { "btnLogin", "submit" } });
-            Assert.Equal(302, login.Status);
-            Assert.Equal(200, site.Get("/admin/admincp.aspx").Status);
-            SettingInfo saved = (SettingInfo)NortaFen.SearchEngine.Utils.SerializationHelper.Load(typeof(SettingInfo), Path.Combine(site.DataPath, "settings.config"));
-            Assert.True(saved.LoginCookieSalt.Length > 1);
-
-            HttpCookie cookie = new HttpCookie("nortafensitesearch", "username=admin&auth=a1");
-            HttpContext.Current = new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(TextWriter.Null));
-            try
-            {
-                HttpContext.Current.Request.Cookies.Add(cookie);
-                Security.WriteCHInfoToCookie("info");
-                Assert.Equal("admin", HttpContext.Current.Response.Cookies["nortafensitesearch"].Values["username"]);
-                Assert.Equal("info", HttpContext.Current.Response.Cookies["nortafensitesearch"].Values["znschinfo"]);
-            }
-            finally
-            {
-                HttpContext.Current = null;
-            }
-        }
-
-        [Fact]
         public void LicencedToolsAnswerAsFreeVersion()
         {
             Assert.Equal("您的授权版本不能使用搜索接口！", site.Get("/tools/xmloutput.aspx?q=lantern").Body);

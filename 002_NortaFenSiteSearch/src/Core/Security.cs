@@ -1,5 +1,4 @@
 using System;
-using System.Security.Cryptography;
 using System.Web;
 
 namespace NortaFen.SiteSearch.Core
@@ -112,16 +111,13 @@ namespace NortaFen.SiteSearch.Core
             {
                 return Utils.MD5("se" + username + setting.LoginCookieSalt);
             }
-            // No salt (or a one-character one) is configured: a random one is made once and saved
-            // in the settings.
-            byte[] salt = new byte[16];
-            new RNGCryptoServiceProvider().GetBytes(salt);
-            setting.LoginCookieSalt = Convert.ToBase64String(salt);
-            SettingFactory.Save(setting);
-            return Utils.MD5("se" + username + setting.LoginCookieSalt);
+            // No salt (or a one-character one) is configured: a random one made at start is used,
+            // so a login lasts until the site restarts.
+            return Utils.MD5("se" + username + DefaultCookieSalt);
         }
 
         static string CookieName = "nortafensitesearch";
+        static readonly string DefaultCookieSalt = Guid.NewGuid().ToString("N");
         
     }
 
