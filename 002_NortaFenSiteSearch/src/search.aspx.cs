@@ -292,9 +292,11 @@ namespace NortaFen.SiteSearch
         {
             get {
                 string url;
-                if (UrlRewrite)
+                // A rewritten path holds only the keyword, the site and the page, so a search with
+                // other filters or a sort keeps the query string form.
+                if (UrlRewrite && SearchField == "title" && SearchDate == 0 && SortBy == string.Empty && (FieldFilter == null || FieldFilter.Count == 0))
                 {
-                    return "/so/" + HttpUtility.UrlEncode(QueryKw) + "/{0}.html";
+                    return "/so/" + HttpUtility.UrlEncode(QueryKw) + (QuerySiteName != "ALL" ? "/" + HttpUtility.UrlEncode(QuerySiteName) : string.Empty) + "/{0}.html";
                 }
                 url = SearchPageUrl + "?p={0}&q=" + HttpUtility.UrlEncode(QueryKw);
                 if (QuerySiteName != "ALL")
@@ -311,7 +313,7 @@ namespace NortaFen.SiteSearch
                 }
                 if (SortBy != string.Empty)
                 {
-                    url = url + "&sb=date";
+                    url = url + "&sb=" + HttpUtility.UrlEncode(SortBy);
                 }
                 if (FieldFilter!=null && FieldFilter.Count >0)
                 {

@@ -113,8 +113,15 @@ namespace NortaFen.Tests
                 form = TypeForm(site, add, "news");
                 string linked = Submit(site, "/admin/siteedit.aspx?action=add", form, "btnLinkDB").Body;
                 Assert.Contains("MySql数据库链接成功", linked);
-                Assert.Contains("成功保存搜索类型!", Submit(site, "/admin/siteedit.aspx?action=add", Form(linked), "btnSave").Body);
+                // An empty record count saves the default on add and keeps it on edit.
+                form = Form(linked);
+                form["txtPerIndexRecordCount"] = string.Empty;
+                Assert.Contains("成功保存搜索类型!", Submit(site, "/admin/siteedit.aspx?action=add", form, "btnSave").Body);
                 Assert.Contains("免费版，最多只能创建1个类型!", site.Host.Get("/admin/siteedit.aspx?action=add").Body);
+                form = Form(site.Host.Get("/admin/siteedit.aspx?action=edit&usn=news").Body);
+                form["txtPerIndexRecordCount"] = string.Empty;
+                Assert.Contains("成功保存搜索类型!", Submit(site, "/admin/siteedit.aspx?action=edit&usn=news", form, "btnSave").Body);
+                Assert.Contains("<PerIndexRecordCount>200000</PerIndexRecordCount>", File.ReadAllText(Path.Combine(site.Host.DataPath, "sites", "news.config")));
 
                 string cate = site.Host.Get("/admin/sitecate.aspx?usn=news").Body;
                 form = Form(cate);
@@ -219,8 +226,10 @@ namespace NortaFen.Tests
                 string list = site.Host.Get("/admin/tag.aspx").Body;
                 Assert.Equal(20, Rows(list));
                 Assert.Contains("<b>25</b>", list);
-                Assert.Equal(5, Rows(Click(site, "/admin/tag.aspx", list, "pager", "2").Body));
-                form = Form(list);
+                string page2 = Click(site, "/admin/tag.aspx", list, "pager", "2").Body;
+                Assert.Equal(5, Rows(page2));
+                // A keyword searched from page 2 lists its matches from page 1.
+                form = Form(page2);
                 form["txtKeyword"] = "北京2";
                 Assert.Equal(7, Rows(Submit(site, "/admin/tag.aspx", form, "btnSearch").Body));
 

@@ -119,7 +119,10 @@ namespace NortaFen.Tests
             Assert.Equal(5, SiteFactory.Get("news").LastIndexDocId);
             Assert.Equal(7, IndexBuilder.BatchBuild(SiteFactory.Get("news"), 100, 0));
             Assert.Equal(0, IndexBuilder.BatchBuild(SiteFactory.Get("news"), 100, 0));
-            // An update that found nothing new leaves the index free for the next one.
+            // A failed query, like an update that found nothing new, leaves the index free for the next one.
+            SiteInfo broken = SiteFactory.Get("news");
+            broken.DBTable = "missing";
+            Assert.ThrowsAny<MySqlException>(() => IndexBuilder.BatchBuild(broken, 100, 0));
             Exec(conn, "INSERT INTO articles (title, body, pubdate, author, cate) VALUES ('北京新闻第13期', '正文', '2024-01-13', 'ed', 'a')");
             Assert.Equal(1, IndexBuilder.BatchBuild(SiteFactory.Get("news"), 100, 0));
 
@@ -136,9 +139,13 @@ namespace NortaFen.Tests
         [Fact]
         public void RamBuildAdvancesEveryTenRowsAndReloadedSchemaStillHighlights()
         {
-            SaveSite(1);
-            Assert.Equal(12, IndexBuilder.BatchBuild(SiteFactory.Get("news"), 100, 0));
-            Assert.Equal(10, SiteFactory.Get("news").LastIndexDocId);
+            SiteInfo site = SaveSite(1);
+            // An empty row left out is not counted: the tenth indexed row is row 11.
+            site.IsNotIndexEmptyContent = true;
+            SiteFactory.Save(site);
+            Exec(conn, "UPDATE articles SET body = '' WHERE id = 10");
+            Assert.Equal(11, IndexBuilder.BatchBuild(SiteFactory.Get("news"), 100, 0));
+            Assert.Equal(11, SiteFactory.Get("news").LastIndexDocId);
             // Fewer than ten newer rows are left, so the next RAM batch waits.
             Assert.Equal(0, IndexBuilder.BatchBuild(SiteFactory.Get("news"), 100, 0));
 

@@ -50,7 +50,7 @@ namespace NortaFen.SiteSearch.Core
         /// <summary>
         /// 获取Sqlserver数据库版本
         /// </summary>
-        private const string SQL_GetSqlServerVersion = "EXEC master.dbo.xp_msver ProductVersion";
+        private const string SQL_GetSqlServerVersion = "SELECT SERVERPROPERTY('ProductVersion')";
         private string _sqlServerVersion;
 
 
@@ -75,7 +75,7 @@ namespace NortaFen.SiteSearch.Core
                             SqlDataReader reader = cmd.ExecuteReader();
                             if (reader.Read())
                             {
-                                _sqlServerVersion = reader[3].ToString();
+                                _sqlServerVersion = reader[0].ToString();
                             }
 
                             conn.Close();
@@ -157,22 +157,24 @@ namespace NortaFen.SiteSearch.Core
             strSql.Append("order by sysobjects.id");
 
             TableInfo current = null;
-            SqlConnection Con = new SqlConnection(mssqlconnectionstring);
-            SqlCommand Cmd = new SqlCommand(strSql.ToString(), Con);
-            Cmd.CommandType = CommandType.Text;
-            Cmd.Parameters.AddWithValue("@tableName", (object)tableName ?? string.Empty);
-            Con.Open();
-            SqlDataReader myreader = Cmd.ExecuteReader();
-            if (myreader.Read())
+            using (SqlConnection Con = new SqlConnection(mssqlconnectionstring))
             {
-                current = new TableInfo();
-                current.Name = myreader.GetString(0);
-                current.User = myreader.GetString(1);
-                current.Type = myreader.GetString(2);
-                current.createdate = myreader.GetValue(3).ToString();
+                SqlCommand Cmd = new SqlCommand(strSql.ToString(), Con);
+                Cmd.CommandType = CommandType.Text;
+                Cmd.Parameters.AddWithValue("@tableName", (object)tableName ?? string.Empty);
+                Con.Open();
+                SqlDataReader myreader = Cmd.ExecuteReader();
+                if (myreader.Read())
+                {
+                    current = new TableInfo();
+                    current.Name = myreader.GetString(0);
+                    current.User = myreader.GetString(1);
+                    current.Type = myreader.GetString(2);
+                    current.createdate = myreader.GetValue(3).ToString();
+                }
+                myreader.Close();
+                Con.Close();
             }
-            myreader.Close();
-            Con.Close();
             return current;
         }
 
@@ -197,18 +199,20 @@ namespace NortaFen.SiteSearch.Core
             strSql.Append("))) then '√' else '' end, ");
             strSql.Append("cisNull=case when a.isnullable=1 then '√'else '' end, ");
             strSql.Append("defaultVal=isnull(e.text,''), ");
-            strSql.Append("deText=isnull(g.[value],'') ");
+            // Below SQL Server 2000, or when the version is not known, no join below gives g, so the
+            // description is left empty.
+            strSql.Append(IsSQL2000OrNewer() ? "deText=isnull(g.[value],'') " : "deText='' ");
             strSql.Append("FROM syscolumns a ");
             strSql.Append("left join systypes b on a.xusertype=b.xusertype ");
             strSql.Append("inner join sysobjects d on a.id=d.id  and (d.xtype='U' or d.xtype='V') and  d.name<>'dtproperties' ");
             strSql.Append("left join syscomments e on a.cdefault=e.id ");
             if (IsSQL2005OrNewer())
             {
-                strSql.Append("left join sys.extended_properties g on a.id=g.major_id and a.colid=g.minor_id ");
+                strSql.Append("left join sys.extended_properties g on g.class=1 and a.id=g.major_id and a.colid=g.minor_id and g.name='MS_Description' ");
             }
             else if (IsSQL2000OrNewer())
             {
-                strSql.Append("left join sysproperties g on a.id=g.id and a.colid=g.smallid ");
+                strSql.Append("left join sysproperties g on g.type=4 and a.id=g.id and a.colid=g.smallid and g.name='MS_Description' ");
             }
             strSql.Append("where d.name=@tableName ");	 //如果只查询指定表,加上此条件
             strSql.Append("order by a.id,a.colorder ");
@@ -216,30 +220,32 @@ namespace NortaFen.SiteSearch.Core
 
             List<ColumnInfo> reval = new List<ColumnInfo>();
 
-            SqlConnection Con = new SqlConnection(mssqlconnectionstring);
-            SqlCommand Cmd = new SqlCommand(strSql.ToString(), Con);
-            Cmd.CommandType = CommandType.Text;
-            Cmd.Parameters.AddWithValue("@tableName", (object)tableName ?? string.Empty);
-            Con.Open();
-            SqlDataReader myreader = Cmd.ExecuteReader();
-            while (myreader.Read())
+            using (SqlConnection Con = new SqlConnection(mssqlconnectionstring))
             {
-                ColumnInfo info = new ColumnInfo();
-                info.OrderId = myreader.GetValue(0).ToString();
-                info.Name = myreader.GetString(1);
-                info.Type = myreader.GetString(2);
-                info.Length = myreader.GetValue(3).ToString();
-                info.Precision = myreader.GetValue(4).ToString();
-                info.Scale = myreader.GetValue(5).ToString();
-                info.IsIdentity = myreader.GetString(6) == "√" ? true : false;
-                info.IsPK = myreader.GetString(7) == "√" ? true : false;
-                info.IsNull = myreader.GetString(8) == "√" ? true : false;
-                info.DefaultValule = myreader.GetString(9);
-                info.Summary = myreader.GetString(10);
-                reval.Add(info);
+                SqlCommand Cmd = new SqlCommand(strSql.ToString(), Con);
+                Cmd.CommandType = CommandType.Text;
+                Cmd.Parameters.AddWithValue("@tableName", (object)tableName ?? string.Empty);
+                Con.Open();
+                SqlDataReader myreader = Cmd.ExecuteReader();
+                while (myreader.Read())
+                {
+                    ColumnInfo info = new ColumnInfo();
+                    info.OrderId = myreader.GetValue(0).ToString();
+                    info.Name = myreader.GetString(1);
+                    info.Type = myreader.GetString(2);
+                    info.Length = myreader.GetValue(3).ToString();
+                    info.Precision = myreader.GetValue(4).ToString();
+                    info.Scale = myreader.GetValue(5).ToString();
+                    info.IsIdentity = myreader.GetString(6) == "√" ? true : false;
+                    info.IsPK = myreader.GetString(7) == "√" ? true : false;
+                    info.IsNull = myreader.GetString(8) == "√" ? true : false;
+                    info.DefaultValule = myreader.GetString(9);
+                    info.Summary = myreader.GetString(10);
+                    reval.Add(info);
+                }
+                myreader.Close();
+                Con.Close();
             }
-            myreader.Close();
-            Con.Close();
             return reval;
         }
 

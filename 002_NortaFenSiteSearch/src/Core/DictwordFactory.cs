@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Web;
 using System.IO;
+using System.Runtime.CompilerServices;
 
 namespace NortaFen.SiteSearch.Core
 {
@@ -73,6 +74,7 @@ namespace NortaFen.SiteSearch.Core
         /// 添加词
         /// </summary>
         /// <param name="word"></param>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void Add(string word)
         {
             if (!_dict.Contains(word))
@@ -85,6 +87,7 @@ namespace NortaFen.SiteSearch.Core
         /// 移除词
         /// </summary>
         /// <param name="word"></param>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void Remove(string word)
         {
             _dict.Remove(word);
@@ -101,9 +104,11 @@ namespace NortaFen.SiteSearch.Core
         /// <summary>
         /// 保存字典到文件
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void SaveToFile()
         {
-            if (_dict.Count == 0)
+            // An empty list still rewrites an existing file, so removed words stay removed.
+            if (_dict.Count == 0 && !File.Exists(_DictFilePath))
             {
                 return;
             }

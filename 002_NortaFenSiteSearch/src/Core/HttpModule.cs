@@ -25,14 +25,15 @@ namespace NortaFen.SiteSearch.Core
 
             if (System.Text.RegularExpressions.Regex.IsMatch(requestUrl, "^/([1-9]\\d*).html"))
             {
-                int tagId = int.Parse(System.Text.RegularExpressions.Regex.Match(requestUrl, "([1-9]\\d*)").Value);
+                // The digits go on as text; tagview.aspx reads an id out of the int range as no tag.
+                string tagId = System.Text.RegularExpressions.Regex.Match(requestUrl, "([1-9]\\d*)").Value;
                 var setting = SettingFactory.Get();
                 //url重写
                 context.RewritePath(setting.TagViewUrl + "?tagid=" + tagId);
             }
             else if (System.Text.RegularExpressions.Regex.IsMatch(requestUrl, @"^/tag/([a-zA-Z0-9]*)/([1-9]\d*).html"))
             {
-                int tagId = int.Parse(System.Text.RegularExpressions.Regex.Match(requestUrl, "([1-9]\\d*).html").Value.Replace(".html", ""));
+                string tagId = System.Text.RegularExpressions.Regex.Match(requestUrl, "([1-9]\\d*).html").Value.Replace(".html", "");
                 context.RewritePath("/tagview.aspx?tagid=" + tagId);
             }
             else if (requestUrl.IndexOf("/so/") >= 0)
@@ -42,7 +43,8 @@ namespace NortaFen.SiteSearch.Core
                 {
                     string q = ps[0];
 
-                    int p = int.Parse(ps[1].Replace(".html", ""));
+                    // The page goes on as text; search.aspx reads one that is not a number as page 1.
+                    string p = context.Server.UrlEncode(ps[1].Replace(".html", ""));
 
                     context.RewritePath("/search.aspx?q=" + context.Server.UrlEncode(q) + "&p=" + p);
                 }
@@ -50,8 +52,8 @@ namespace NortaFen.SiteSearch.Core
                 {
                     string q = ps[0];
                     string s = ps[1];
-                    int p = int.Parse(ps[2].Replace(".html", ""));
-                    context.RewritePath("/search.aspx?q=" + context.Server.UrlEncode(q) + "&s=" + s + "&p=" + p);
+                    string p = context.Server.UrlEncode(ps[2].Replace(".html", ""));
+                    context.RewritePath("/search.aspx?q=" + context.Server.UrlEncode(q) + "&s=" + context.Server.UrlEncode(s) + "&p=" + p);
                 }
                 
             }

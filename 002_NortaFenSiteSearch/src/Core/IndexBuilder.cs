@@ -45,129 +45,140 @@ namespace NortaFen.SiteSearch.Core
             DataTable schemaTable = indexer.GetEntryTableSchema();
             int lastDocId = 0;
 
-            if (site.DBType == "mssql")
+            // A failed query or row closes the indexer, so its write lock does not block later batches.
+            try
             {
-                using (SqlConnection con = new SqlConnection(site.DBConnectionString))
+                if (site.DBType == "mssql")
                 {
-                    string sql = "SELECT TOP {0} " + (site.DBColumnList == string.Empty ? "*" : site.DBColumnList) + " FROM {1} where {3} > {2}{4} order by {3} asc";
-                    sql = string.Format(sql, count, site.DBTable, site.LastIndexDocId, site.InfoId, site.WhereSql == string.Empty ? string.Empty : " and " + site.WhereSql);
-                    sql = site.CustomSql == string.Empty ? sql : string.Format(site.CustomSql, site.LastIndexDocId, count);
-
-                    SqlCommand cmd = new SqlCommand(sql);
-                    cmd.Connection = con;
-                    con.Open();
-                    DataSet ds = new DataSet();
-                    SqlDataAdapter da = new SqlDataAdapter(cmd);
-                    da.Fill(ds);
-                    con.Close();
-                    DataRow row = null;
-
-                    DataTable records = ds.Tables[0];
-                    int ri = 0;
-                    foreach (DataRow dr in records.Rows)
+                    using (SqlConnection con = new SqlConnection(site.DBConnectionString))
                     {
-                        ri++;
-                        string sContent = HtmlHelper.StripHtml(dr[site.Content].ToString());
-                        if (site.IsNotIndexEmptyContent && string.IsNullOrEmpty(sContent))
+                        string sql = "SELECT TOP {0} " + (site.DBColumnList == string.Empty ? "*" : site.DBColumnList) + " FROM {1} where {3} > {2}{4} order by {3} asc";
+                        sql = string.Format(sql, count, site.DBTable, site.LastIndexDocId, site.InfoId, site.WhereSql == string.Empty ? string.Empty : " and " + site.WhereSql);
+                        sql = site.CustomSql == string.Empty ? sql : string.Format(site.CustomSql, site.LastIndexDocId, count);
+
+                        SqlCommand cmd = new SqlCommand(sql);
+                        cmd.Connection = con;
+                        con.Open();
+                        DataSet ds = new DataSet();
+                        SqlDataAdapter da = new SqlDataAdapter(cmd);
+                        da.Fill(ds);
+                        con.Close();
+                        DataRow row = null;
+
+                        DataTable records = ds.Tables[0];
+                        int ri = 0;
+                        foreach (DataRow dr in records.Rows)
                         {
-                            continue;
+                            string sContent = HtmlHelper.StripHtml(dr[site.Content].ToString());
+                            if (site.IsNotIndexEmptyContent && string.IsNullOrEmpty(sContent))
+                            {
+                                continue;
+                            }
+                            // Skipped rows are not counted, so the position is always taken from an indexed row.
+                            ri++;
+
+                            row = schemaTable.NewRow();
+                            int infoid = int.Parse(dr[site.InfoId].ToString());
+                            row["UniqueSiteName"] = site.UniqueSiteName;
+                            row["InfoId"] = infoid;
+                            row["Title"] = HtmlHelper.StripHtml(dr[site.Title].ToString());
+                            row["Content"] = CutContent(sContent);
+                            row["PublishDate"] = ParseDate(dr.IsNull(site.PublishDate) ? "" : dr[site.PublishDate].ToString());
+                            row["Author"] = site.Author == string.Empty ? string.Empty : dr[site.Author].ToString();
+                            row["ThumbPicUrl"] = ParseThumbPicUrl(site.ThumbPicUrl,dr, records.Columns,site);
+                            row["Tag"] = site.Tag == string.Empty ? string.Empty : dr[site.Tag].ToString();
+                            row["Summary"] = site.Summary == string.Empty ? string.Empty : dr[site.Summary].ToString();
+                            row["Url"] = ParseUrl(site.Url, dr, records.Columns,site);                        
+                            row["CustomContent"] = ParseCustomContent(site.CustomContent, dr, records.Columns);
+                            row["Cate1"] = site.Cate1 == string.Empty ? string.Empty : dr[site.Cate1].ToString();
+                            row["Cate2"] = site.Cate2 == string.Empty ? string.Empty : dr[site.Cate2].ToString();
+                            row["Cate3"] = site.Cate3 == string.Empty ? string.Empty : dr[site.Cate3].ToString();
+                            row["Cate4"] = site.Cate4 == string.Empty ? string.Empty : dr[site.Cate4].ToString();
+                            row["Cate5"] = site.Cate5 == string.Empty ? string.Empty : dr[site.Cate5].ToString();
+                            schemaTable.Rows.Add(row);
+
+                            if (site.IndexBuildType == 1)
+                            {
+                                if (ri % 10 == 0)
+                                {
+                                    lastDocId = infoid;
+                                }
+                            }
+                            else
+                            {
+                                lastDocId = infoid; 
+                            }
                         }
+                    }
+                }
+                else if (site.DBType == "mysql")
+                {
+                    using (MySqlConnection con = new MySqlConnection(site.DBConnectionString))
+                    {
+                        string sql = "SELECT " + (site.DBColumnList == string.Empty ? "*" : site.DBColumnList) + " FROM {1} where {3} > {2}{4} order by {3} asc limit {0}";
+                        sql = string.Format(sql, count, site.DBTable, site.LastIndexDocId, site.InfoId, site.WhereSql == string.Empty ? string.Empty : " and " + site.WhereSql);
+                        sql = site.CustomSql == string.Empty ? sql : string.Format(site.CustomSql, site.LastIndexDocId, count);
 
-                        row = schemaTable.NewRow();
-                        int infoid = int.Parse(dr[site.InfoId].ToString());
-                        row["UniqueSiteName"] = site.UniqueSiteName;
-                        row["InfoId"] = infoid;
-                        row["Title"] = HtmlHelper.StripHtml(dr[site.Title].ToString());
-                        row["Content"] = CutContent(sContent);
-                        row["PublishDate"] = ParseDate(dr.IsNull(site.PublishDate) ? "" : dr[site.PublishDate].ToString());
-                        row["Author"] = site.Author == string.Empty ? string.Empty : dr[site.Author].ToString();
-                        row["ThumbPicUrl"] = ParseThumbPicUrl(site.ThumbPicUrl,dr, records.Columns,site);
-                        row["Tag"] = site.Tag == string.Empty ? string.Empty : dr[site.Tag].ToString();
-                        row["Summary"] = site.Summary == string.Empty ? string.Empty : dr[site.Summary].ToString();
-                        row["Url"] = ParseUrl(site.Url, dr, records.Columns,site);                        
-                        row["CustomContent"] = ParseCustomContent(site.CustomContent, dr, records.Columns);
-                        row["Cate1"] = site.Cate1 == string.Empty ? string.Empty : dr[site.Cate1].ToString();
-                        row["Cate2"] = site.Cate2 == string.Empty ? string.Empty : dr[site.Cate2].ToString();
-                        row["Cate3"] = site.Cate3 == string.Empty ? string.Empty : dr[site.Cate3].ToString();
-                        row["Cate4"] = site.Cate4 == string.Empty ? string.Empty : dr[site.Cate4].ToString();
-                        row["Cate5"] = site.Cate5 == string.Empty ? string.Empty : dr[site.Cate5].ToString();
-                        schemaTable.Rows.Add(row);
+                        MySqlCommand cmd = new MySqlCommand(sql);
+                        cmd.Connection = con;
+                        con.Open();
+                        DataSet ds = new DataSet();
+                        MySqlDataAdapter da = new MySqlDataAdapter(cmd);
+                        da.Fill(ds);
+                        con.Close();
+                        DataRow row = null;
 
-                        if (site.IndexBuildType == 1)
+                        DataTable records = ds.Tables[0];
+                        int ri = 0;
+                        foreach (DataRow dr in records.Rows)
                         {
-                            if (ri % 10 == 0)
+                            string sContent = HtmlHelper.StripHtml(dr[site.Content].ToString());
+                            if (site.IsNotIndexEmptyContent && string.IsNullOrEmpty(sContent))
+                            {
+                                continue;
+                            }
+                            // Skipped rows are not counted, so the position is always taken from an indexed row.
+                            ri++;
+
+                            row = schemaTable.NewRow();
+                            int infoid = int.Parse(dr[site.InfoId].ToString());
+                            row["UniqueSiteName"] = site.UniqueSiteName;
+                            row["InfoId"] = infoid;
+                            row["Title"] = HtmlHelper.StripHtml(dr[site.Title].ToString());
+                            row["Content"] = CutContent(sContent);
+                            row["PublishDate"] = ParseDate(dr.IsNull(site.PublishDate) ? "" : dr[site.PublishDate].ToString());
+                            row["Author"] = site.Author == string.Empty ? string.Empty : dr[site.Author].ToString();
+                            row["ThumbPicUrl"] = ParseThumbPicUrl(site.ThumbPicUrl, dr, records.Columns, site);
+                            row["Tag"] = site.Tag == string.Empty ? string.Empty : dr[site.Tag].ToString();
+                            row["Summary"] = site.Summary == string.Empty ? string.Empty : dr[site.Summary].ToString();
+                            row["Url"] = ParseUrl(site.Url, dr, records.Columns, site);
+                            row["CustomContent"] = ParseCustomContent(site.CustomContent, dr, records.Columns);
+                            row["Cate1"] = site.Cate1 == string.Empty ? string.Empty : dr[site.Cate1].ToString();
+                            row["Cate2"] = site.Cate2 == string.Empty ? string.Empty : dr[site.Cate2].ToString();
+                            row["Cate3"] = site.Cate3 == string.Empty ? string.Empty : dr[site.Cate3].ToString();
+                            row["Cate4"] = site.Cate4 == string.Empty ? string.Empty : dr[site.Cate4].ToString();
+                            row["Cate5"] = site.Cate5 == string.Empty ? string.Empty : dr[site.Cate5].ToString();
+                            schemaTable.Rows.Add(row);
+
+                            if (site.IndexBuildType == 1)
+                            {
+                                if (ri % 10 == 0)
+                                {
+                                    lastDocId = infoid;
+                                }
+                            }
+                            else
                             {
                                 lastDocId = infoid;
                             }
-                        }
-                        else
-                        {
-                            lastDocId = infoid; 
                         }
                     }
                 }
             }
-            else if (site.DBType == "mysql")
+            catch
             {
-                using (MySqlConnection con = new MySqlConnection(site.DBConnectionString))
-                {
-                    string sql = "SELECT " + (site.DBColumnList == string.Empty ? "*" : site.DBColumnList) + " FROM {1} where {3} > {2}{4} order by {3} asc limit {0}";
-                    sql = string.Format(sql, count, site.DBTable, site.LastIndexDocId, site.InfoId, site.WhereSql == string.Empty ? string.Empty : " and " + site.WhereSql);
-                    sql = site.CustomSql == string.Empty ? sql : string.Format(site.CustomSql, site.LastIndexDocId, count);
-
-                    MySqlCommand cmd = new MySqlCommand(sql);
-                    cmd.Connection = con;
-                    con.Open();
-                    DataSet ds = new DataSet();
-                    MySqlDataAdapter da = new MySqlDataAdapter(cmd);
-                    da.Fill(ds);
-                    con.Close();
-                    DataRow row = null;
-
-                    DataTable records = ds.Tables[0];
-                    int ri = 0;
-                    foreach (DataRow dr in records.Rows)
-                    {
-                        ri++;
-                        string sContent = HtmlHelper.StripHtml(dr[site.Content].ToString());
-                        if (site.IsNotIndexEmptyContent && string.IsNullOrEmpty(sContent))
-                        {
-                            continue;
-                        }
-
-                        row = schemaTable.NewRow();
-                        int infoid = int.Parse(dr[site.InfoId].ToString());
-                        row["UniqueSiteName"] = site.UniqueSiteName;
-                        row["InfoId"] = infoid;
-                        row["Title"] = HtmlHelper.StripHtml(dr[site.Title].ToString());
-                        row["Content"] = CutContent(sContent);
-                        row["PublishDate"] = ParseDate(dr.IsNull(site.PublishDate) ? "" : dr[site.PublishDate].ToString());
-                        row["Author"] = site.Author == string.Empty ? string.Empty : dr[site.Author].ToString();
-                        row["ThumbPicUrl"] = ParseThumbPicUrl(site.ThumbPicUrl, dr, records.Columns, site);
-                        row["Tag"] = site.Tag == string.Empty ? string.Empty : dr[site.Tag].ToString();
-                        row["Summary"] = site.Summary == string.Empty ? string.Empty : dr[site.Summary].ToString();
-                        row["Url"] = ParseUrl(site.Url, dr, records.Columns, site);
-                        row["CustomContent"] = ParseCustomContent(site.CustomContent, dr, records.Columns);
-                        row["Cate1"] = site.Cate1 == string.Empty ? string.Empty : dr[site.Cate1].ToString();
-                        row["Cate2"] = site.Cate2 == string.Empty ? string.Empty : dr[site.Cate2].ToString();
-                        row["Cate3"] = site.Cate3 == string.Empty ? string.Empty : dr[site.Cate3].ToString();
-                        row["Cate4"] = site.Cate4 == string.Empty ? string.Empty : dr[site.Cate4].ToString();
-                        row["Cate5"] = site.Cate5 == string.Empty ? string.Empty : dr[site.Cate5].ToString();
-                        schemaTable.Rows.Add(row);
-
-                        if (site.IndexBuildType == 1)
-                        {
-                            if (ri % 10 == 0)
-                            {
-                                lastDocId = infoid;
-                            }
-                        }
-                        else
-                        {
-                            lastDocId = infoid;
-                        }
-                    }
-                }
+                indexer.Close();
+                throw;
             }
 
             if (site.IndexBuildType == 1)

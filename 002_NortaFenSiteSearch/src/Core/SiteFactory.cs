@@ -224,10 +224,11 @@ namespace NortaFen.SiteSearch.Core
 
 			System.Collections.Generic.List<SiteInfo> list = SiteFactory.GetAll();
 
-			// With no sites at all, the saved schema file is deleted instead of written. The
-			// in-memory Schemaer entries are not cleared on this path.
+			// With no sites at all, the saved schema file is deleted instead of written, and the
+			// in-memory Schemaer entries are cleared with it.
 			if (list.Count == 0)
 			{
+				NortaFen.SearchEngine.Schema.Schemaer.ClearEntries();
 				var searchEngineSchemaFile = System.IO.Path.Combine(_DataPath, "searchengine.config");
 				if (System.IO.File.Exists(searchEngineSchemaFile))
 				{

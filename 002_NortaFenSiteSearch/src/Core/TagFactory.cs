@@ -169,9 +169,8 @@ namespace NortaFen.SiteSearch.Core
 
             string sql = "";
             // The random ordering uses RAND() with LIMIT on MySQL and TOP with NEWID() on SQL
-            // Server. GetInstance picks the SQL Server client only for "mssql", so any value other
-            // than "mysql" or "mssql" gets SQL Server syntax on a MySQL connection.
-            if (siteset.TagDbType == "mysql")
+            // Server. As in GetInstance, any value other than "mssql" is MySQL.
+            if (siteset.TagDbType != "mssql")
             {
                 sql = string.Format("select * from se_tags order by RAND() limit {0}", count);
             }

@@ -177,8 +177,12 @@ namespace NortaFen.SiteSearch.admin
                 //保存自定义sql语句
                 siteInfo.CustomSql = txtCustomSql.Text.Trim();
 
-                // int.Parse throws on empty input before Save is reached, so nothing is stored.
-                siteInfo.PerIndexRecordCount = int.Parse(txtPerIndexRecordCount.Text.Trim());
+                // An empty or unparsable count keeps the default of a new type.
+                int PerIndexRecordCount;
+                if (int.TryParse(txtPerIndexRecordCount.Text.Trim(), out PerIndexRecordCount))
+                {
+                    siteInfo.PerIndexRecordCount = PerIndexRecordCount;
+                }
 
 
                 //保存默认的分表id
@@ -228,7 +232,12 @@ namespace NortaFen.SiteSearch.admin
                 //保存自定义sql语句
                 siteInfo.CustomSql = txtCustomSql.Text.Trim();
 
-                siteInfo.PerIndexRecordCount = int.Parse(txtPerIndexRecordCount.Text.Trim());
+                // An empty or unparsable count keeps the stored one.
+                int PerIndexRecordCount;
+                if (int.TryParse(txtPerIndexRecordCount.Text.Trim(), out PerIndexRecordCount))
+                {
+                    siteInfo.PerIndexRecordCount = PerIndexRecordCount;
+                }
 
               
                 SiteFactory.Save(siteInfo);

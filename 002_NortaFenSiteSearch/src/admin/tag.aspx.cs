@@ -153,6 +153,8 @@ namespace NortaFen.SiteSearch.admin
 
         protected void btnSearch_Click(object sender, EventArgs e)
         {
+            // A new keyword lists its matches from the first page.
+            pager.CurrentPageIndex = 1;
             LoadListData();
         }
 

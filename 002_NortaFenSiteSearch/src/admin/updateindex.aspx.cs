@@ -91,7 +91,7 @@ namespace NortaFen.SiteSearch.admin
                 }
                 // The safe code is passed on so the follow-up request passes the outside-update
                 // check again.
-                Response.Redirect("updateindex.aspx?flag=2&safecode="+safecode);
+                Response.Redirect("updateindex.aspx?flag=2&safecode="+HttpUtility.UrlEncode(safecode));
             }
         }
 
