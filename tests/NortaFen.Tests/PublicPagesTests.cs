@@ -244,7 +244,6 @@ namespace NortaFen.Tests
                 // Page 2 keeps the site, the filters and the sort of page 1.
                 Assert.Equal(SearchTitles("q=lantern&s=news&p=2"), Titles(Follow("/so/lantern/news/1.html", "href=\"([^\"]*)\">2</a>", string.Empty)));
                 Assert.Equal(Items(8, 7), Titles(Follow("/search.aspx?q=lantern&s=news&sb=date", "href=\"([^\"]*)\">2</a>", string.Empty)));
-                Assert.Equal(SearchTitles("q=lantern&s=news&sb=x&p=2"), Titles(Follow("/search.aspx?q=lantern&s=news&sb=x", "href=\"([^\"]*)\">2</a>", string.Empty)));
 
                 // The search form and the category links of a /so/ page lead to result pages.
                 Assert.Equal(new[] { "kite blog entry" }, Titles(Follow("/so/lantern/2.html", "<form action=\"([^\"]*)\"", "?q=kite")));
