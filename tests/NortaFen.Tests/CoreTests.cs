@@ -239,7 +239,7 @@ namespace NortaFen.Tests
 
             // Outputs without highlighting leave the shared entries' tags alone while they run.
             bool blanked = false, done = false;
-            System.Threading.Thread poll = new System.Threading.Thread(() => { while (!done) blanked |= Schemaer.GetEntry("ALL").HighlightPreTag == "" || Schemaer.GetEntry("news").HighlightPreTag == ""; });
+            System.Threading.Thread poll = new System.Threading.Thread(() => { while (!System.Threading.Volatile.Read(ref done)) blanked |= Schemaer.GetEntry("ALL").HighlightPreTag == "" || Schemaer.GetEntry("news").HighlightPreTag == ""; });
             poll.Start();
             for (int i = 0; i < 20; i++)
             {
