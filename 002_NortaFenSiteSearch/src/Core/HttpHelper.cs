@@ -51,35 +51,39 @@ namespace NortaFen.SiteSearch.Core
 
             httpRequest.Referer = refererUri;
             httpRequest.UserAgent = "Mozilla/5.0 (Windows; U; Windows NT 6.1; zh-CN; rv:1.9.2.13) Gecko/20101203 Firefox/3.6.13";
-            HttpWebResponse httpResponse = httpRequest.GetResponse() as HttpWebResponse;
-
-            //获得远程服务器上文件的输入字节流
-            Stream stream = httpResponse.GetResponseStream();
-
-            byte[] buffer = new byte[4096 * 8];
-
-            //相当于字节计数器
-            int count = 0;
-
-            FileStream fileStreamReceive = File.Create(filePath);
-
-            //循环读取文件
-            int readCount;
-
-            do
+            using (HttpWebResponse httpResponse = httpRequest.GetResponse() as HttpWebResponse)
             {
-                readCount = stream.Read(buffer, 0, buffer.Length);
 
-                //把指定文件开始的readCount字节写入当前流中
-                fileStreamReceive.Write(buffer, 0, readCount);
-                count += readCount;
+                //获得远程服务器上文件的输入字节流
+                Stream stream = httpResponse.GetResponseStream();
+
+                byte[] buffer = new byte[4096 * 8];
+
+                //相当于字节计数器
+                int count = 0;
+
+                using (FileStream fileStreamReceive = File.Create(filePath))
+                {
+
+                    //循环读取文件
+                    int readCount;
+
+                    do
+                    {
+                        readCount = stream.Read(buffer, 0, buffer.Length);
+
+                        //把指定文件开始的readCount字节写入当前流中
+                        fileStreamReceive.Write(buffer, 0, readCount);
+                        count += readCount;
 
                 
-            } while (readCount > 0);
+                    } while (readCount > 0);
 
-            fileStreamReceive.Flush();
-            fileStreamReceive.Close();
-            httpResponse.Close();
+                    fileStreamReceive.Flush();
+                    fileStreamReceive.Close();
+                }
+                httpResponse.Close();
+            }
         }
     }
 }
