@@ -14,6 +14,7 @@ using Lucene.Net.Store;
 using NortaFen.SearchEngine.Analysis;
 using NortaFen.SearchEngine.Index;
 using NortaFen.SearchEngine.Search;
+using NortaFen.SearchEngine.Utils;
 
 namespace NortaFen.SearchEngine.Schema
 {
@@ -185,7 +186,7 @@ namespace NortaFen.SearchEngine.Schema
             settings.ValidationType = ValidationType.Schema;
             // The XSD is read from the resource embedded in this assembly, so renaming the
             // resource or its namespace breaks both validation and loading.
-            XmlTextReader xsdReader = new XmlTextReader(Assembly.GetExecutingAssembly().GetManifestResourceStream("NortaFen.SearchEngine.Schema.schema.xsd")); //加载配置定义文件
+            XmlTextReader xsdReader = new XmlTextReader(Assembly.GetExecutingAssembly().GetManifestResourceStream(Constants.XSDSCHEMAPATH)); //加载配置定义文件
             XmlSchemaSet schemaSet = new XmlSchemaSet();
             schemaSet.Add("", xsdReader);
             settings.Schemas.Add(schemaSet);
@@ -223,7 +224,7 @@ namespace NortaFen.SearchEngine.Schema
 
             XmlReaderSettings settings = new XmlReaderSettings();
             settings.ValidationType = ValidationType.Schema;
-            XmlTextReader xsdReader = new XmlTextReader(Assembly.GetExecutingAssembly().GetManifestResourceStream("NortaFen.SearchEngine.Schema.schema.xsd")); //加载配置定义文件
+            XmlTextReader xsdReader = new XmlTextReader(Assembly.GetExecutingAssembly().GetManifestResourceStream(Constants.XSDSCHEMAPATH)); //加载配置定义文件
             XmlSchemaSet schemaSet = new XmlSchemaSet();
             schemaSet.Add("", xsdReader);
             settings.Schemas.Add(schemaSet);
@@ -425,8 +426,7 @@ namespace NortaFen.SearchEngine.Schema
         /// <summary>根据字符串返回 FieldIndexType 对象值</summary>
         private static FieldIndexType GetIndexType(string indextype)
         {
-            string temp = indextype;
-            switch (temp)
+            switch (indextype)
             {
                 case "no":
                     return FieldIndexType.NO;
@@ -442,8 +442,7 @@ namespace NortaFen.SearchEngine.Schema
         /// <summary>根据字符串返回 FieldStoreType 对象值</summary>
         private static FieldStoreType GetStoreType(string storetype)
         {
-            string temp = storetype;
-            switch (temp)
+            switch (storetype)
             {
                 case "yes":
                     return FieldStoreType.Yes;
@@ -460,8 +459,7 @@ namespace NortaFen.SearchEngine.Schema
         private static FieldValueType GetValueType(string valueType)
         {
 
-            string temp = valueType;
-            switch (temp)
+            switch (valueType)
             {
                 case "string":
                     return FieldValueType.String;
