@@ -117,7 +117,7 @@ namespace NortaFen.SearchEngine.Index
             indexModifier = new IndexModifier(FSDirectory.GetDirectory(path, create), Schemaer.Analyzer, create);
             // Terms beyond this count in a single field are not indexed.
             indexModifier.SetMaxFieldLength(SchemaEntry.MaxFieldLength);
-            indexModifier.SetUseCompoundFile(SchemaEntry.SetUseCompoundFile);
+            indexModifier.SetUseCompoundFile(SchemaEntry.UseCompoundFile);
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace NortaFen.SearchEngine.Schema
         private int mergeFactor = 6000;
         private string highlightPostTag = @"</font>";
         private string highlightPreTag = @"<font color=red>";
-        private bool setUseCompoundFile = true;
+        private bool useCompoundFile = true;
 
         /// <summary>
         /// This constructor skips the empty-name check; LoadConfig uses it and then sets the name
@@ -118,10 +118,10 @@ namespace NortaFen.SearchEngine.Schema
         /// <summary>
         /// 索引文件是否放在一个
         /// </summary>
-        public bool SetUseCompoundFile
+        public bool UseCompoundFile
         {
-            get { return setUseCompoundFile; }
-            set { setUseCompoundFile = value; }
+            get { return useCompoundFile; }
+            set { useCompoundFile = value; }
         }
 
         /// <summary>

@@ -300,7 +300,7 @@ namespace NortaFen.SearchEngine.Schema
                         entry.MergeFactor = int.Parse(node.Value);
                     node = iterator.Current.SelectSingleNode("properties/usecompoundfile");
                     if (node != null)
-                        entry.SetUseCompoundFile = node.Value == "yes" ? true : false;
+                        entry.UseCompoundFile = node.Value == "yes" ? true : false;
 
                     entry.AddToSchemaer();
                 }
