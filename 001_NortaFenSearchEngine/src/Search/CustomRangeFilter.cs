@@ -70,7 +70,7 @@ namespace NortaFen.SearchEngine.Search
                             // (exclusive bound), a term equal to lowerTerm is skipped too.
                             if (lowerTerm == null || Compare(term.Text(), lowerTerm) > (checkLower ? 0 : -1))
                             {
-                                bool InRange = true;
+                                bool inRange = true;
                                 if (upperTerm != null)
                                 {
                                     // A term above upperTerm is skipped but the scan does not
@@ -81,10 +81,10 @@ namespace NortaFen.SearchEngine.Search
                                      * this is equal to the upper term, break out */
                                     if ((compare < 0) || (!includeUpper && compare == 0))
                                     {
-                                        InRange = false;
+                                        inRange = false;
                                     }
                                 }
-                                if (InRange)
+                                if (inRange)
                                 {
                                     termDocs.Seek(enumerator.Term());
                                     while (termDocs.Next())

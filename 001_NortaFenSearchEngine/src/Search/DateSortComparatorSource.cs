@@ -63,7 +63,7 @@ namespace NortaFen.SearchEngine.Search
                     // C# string != compares values, so this stops at the first term of another
                     // field.
                     if (term.Field() != field) break;
-                    IComparable termval = (IComparable)DateUtils.StringToDate(term.Text());
+                    IComparable termval = DateUtils.StringToDate(term.Text());
                     termDocs.Seek(termEnum);
                     while (termDocs.Next())
                     {

@@ -28,7 +28,7 @@ namespace NortaFen.SearchEngine.Search
 
             public void Add(string s)
             {
-                List.Add((object)s);
+                List.Add(s);
             }
 
             public bool Contains(string s)

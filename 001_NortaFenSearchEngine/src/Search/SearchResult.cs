@@ -30,13 +30,13 @@ namespace NortaFen.SearchEngine.Search {
 			DataTable dt = CreateTable(entry);
 			// PageIndex is 1-based: page 3 at size 20 starts at hit 40. An index of 0 or below is
 			// clamped to the first page.
-			int num = Math.Max((parameter.PageIndex - 1) * parameter.PageSize, 0);
+			int start = Math.Max((parameter.PageIndex - 1) * parameter.PageSize, 0);
 			// Clamped to the hit count so the last page may be short. A page past the end yields
 			// an empty table.
-			int num2 = Math.Min((num + parameter.PageSize), rCount);
+			int end = Math.Min((start + parameter.PageSize), rCount);
 			DataRow row = null;
 			Document document = null;
-			for (int i = num; i < num2; i++) {
+			for (int i = start; i < end; i++) {
 				document = result.Doc(i);
 				row = dt.NewRow();
 				foreach (NortaFen.SearchEngine.Index.Field field in entry.Fields.Values) {
@@ -55,8 +55,8 @@ namespace NortaFen.SearchEngine.Search {
 						}
 					}
 				}
-				row["SearchEngineIndexDOCID_FIELDNAME"] = result.Id(i);
-				row["SearchEngineIndexSCORE_FIELDNAME"] = result.Score(i);
+				row[NortaFen.SearchEngine.Index.Field.DOCID_FIELDNAME] = result.Id(i);
+				row[NortaFen.SearchEngine.Index.Field.SCORE_FIELDNAME] = result.Score(i);
 				dt.Rows.Add(row);
 			}
 			rDataSource = dt;
@@ -87,8 +87,8 @@ namespace NortaFen.SearchEngine.Search {
 						}
 					}
 				}
-				row["SearchEngineIndexDOCID_FIELDNAME"] = result.Id(i);
-				row["SearchEngineIndexSCORE_FIELDNAME"] = result.Score(i);
+				row[NortaFen.SearchEngine.Index.Field.DOCID_FIELDNAME] = result.Id(i);
+				row[NortaFen.SearchEngine.Index.Field.SCORE_FIELDNAME] = result.Score(i);
 				dt.Rows.Add(row);
 			}
 			rDataSource = dt;
@@ -137,8 +137,8 @@ namespace NortaFen.SearchEngine.Search {
 			}
 			// These names must not match a schema field name, or Columns.Add throws
 			// DuplicateNameException.
-			table.Columns.Add("SearchEngineIndexDOCID_FIELDNAME", typeof(int));
-			table.Columns.Add("SearchEngineIndexSCORE_FIELDNAME", typeof(float));
+			table.Columns.Add(NortaFen.SearchEngine.Index.Field.DOCID_FIELDNAME, typeof(int));
+			table.Columns.Add(NortaFen.SearchEngine.Index.Field.SCORE_FIELDNAME, typeof(float));
 			return table;
 		}
 
