@@ -8,10 +8,10 @@ namespace NortaFen.SearchEngine.Utils
         /// </summary>
         public static bool IsStopword(string word)
         {
-            string[] separtor = Constants.SepartorWords;
+            string[] separators = Constants.SeparatorWords;
             string[] stopword = Constants.StopWords;
             
-            foreach (string s in separtor)
+            foreach (string s in separators)
             {
                 if(s == word)
                 {

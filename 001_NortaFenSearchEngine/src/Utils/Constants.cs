@@ -16,7 +16,7 @@ namespace NortaFen.SearchEngine.Utils
         /// 如果没有定义索引项中的allowsentences=false
         /// 则调用此数组进行进行字符串分割
         /// </summary>
-        public static string[] SepartorWords = new string[] 
+        public static string[] SeparatorWords = new string[] 
         { 
             " ", ",", ",", "。", "，",";","：","；","!","！","?","？","(",")","（","）","《","》",
             "【","】","=","{","}","『","』","～","·","◎","￥","※","×","§","＆","＊","／","＜","＞","＼"         
