@@ -287,7 +287,7 @@ namespace NortaFen.SearchEngine.Index
             else
             {
                 // The whole batch is built in a separate in-memory index and merged in with one
-                // AddIndexs call.
+                // AddIndexes call.
                 RAMDirectory ramDir = new RAMDirectory();
                 IndexWriter iw = new IndexWriter(ramDir, Schemaer.Analyzer, true);
                 foreach (Document item in docs)
@@ -298,7 +298,7 @@ namespace NortaFen.SearchEngine.Index
                 // The RAM writer must be closed before merging, so that its documents are
                 // committed to ramDir.
                 iw.Close();
-                indexModifier.AddIndexs(new Lucene.Net.Store.Directory[] { ramDir });
+                indexModifier.AddIndexes(new Lucene.Net.Store.Directory[] { ramDir });
             }
         }
 

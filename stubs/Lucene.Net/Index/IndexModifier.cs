@@ -82,7 +82,7 @@ namespace Lucene.Net.Index
         }
 
         /// <summary>Adds the documents of other indexes, which must not be open for writing.</summary>
-        public void AddIndexs(Directory[] dirs)
+        public void AddIndexes(Directory[] dirs)
         {
             writer.Lucene48.AddIndexes(dirs.Select(d => d.Lucene48).ToArray());
         }
