@@ -43,29 +43,29 @@ namespace NortaFen.SearchEngine.Index
 
         /// <summary>字段构造函数</summary>
         /// <param name="name">字段名称</param>
-        /// <param name="ValueType">字段值类型</param>
-        /// <param name="IndexType">字段索引类型</param>
-        /// <param name="StoreType">字段存储类型</param>
-        /// <param name="Highlight">是否高亮</param>
-        /// <param name="inResult">是否在结果中显示</param>
+        /// <param name="valueType">字段值类型</param>
+        /// <param name="indexType">字段索引类型</param>
+        /// <param name="storeType">字段存储类型</param>
+        /// <param name="isHighlight">是否高亮</param>
+        /// <param name="isInResult">是否在结果中显示</param>
         public Field(string name, FieldValueType valueType, FieldIndexType indexType, FieldStoreType storeType, bool isHighlight, bool isInResult) : this(name, valueType, indexType, storeType, isHighlight, isInResult, 1f, 100) { }
 
         /// <summary>字段构造函数</summary>
         /// <param name="name">字段名称</param>
-        /// <param name="ValueType">字段值类型</param>
-        /// <param name="IndexType">字段索引类型</param>
-        /// <param name="StoreType">字段存储类型</param>
-        /// <param name="Highlight">是否高亮</param>
-        /// <param name="inResult">是否在结果中显示</param>
+        /// <param name="valueType">字段值类型</param>
+        /// <param name="indexType">字段索引类型</param>
+        /// <param name="storeType">字段存储类型</param>
+        /// <param name="isHighlight">是否高亮</param>
+        /// <param name="isInResult">是否在结果中显示</param>
         public Field(string name, FieldValueType valueType, FieldIndexType indexType, FieldStoreType storeType, bool isHighlight, bool isInResult, float boost) : this(name, valueType, indexType, storeType, isHighlight, isInResult, boost, 100) { }
 
         /// <summary>字段构造函数</summary>
         /// <param name="name">字段名称</param>
-        /// <param name="ValueType">字段值类型</param>
-        /// <param name="IndexType">字段索引类型</param>
-        /// <param name="StoreType">字段存储类型</param>
-        /// <param name="Highlight">是否高亮</param>
-        /// <param name="inResult">是否在结果中显示</param>
+        /// <param name="valueType">字段值类型</param>
+        /// <param name="indexType">字段索引类型</param>
+        /// <param name="storeType">字段存储类型</param>
+        /// <param name="isHighlight">是否高亮</param>
+        /// <param name="isInResult">是否在结果中显示</param>
         public Field(string name, FieldValueType valueType, FieldIndexType indexType, FieldStoreType storeType, bool isHighlight, bool isInResult, float boost, int summaryLength)
         {
             this.Name = name;
