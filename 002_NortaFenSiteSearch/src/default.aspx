@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="_default.aspx.cs" Inherits="NortaFen.SiteSearch._default" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="default.aspx.cs" Inherits="NortaFen.SiteSearch._default" %>
 <!DOCTYPE html>
 <html>
 <head>
