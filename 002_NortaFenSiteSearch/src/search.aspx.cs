@@ -80,8 +80,6 @@ namespace NortaFen.SiteSearch
                 }
                 if (SearchModel.SearchDate != 0)//日期过滤
                 {
-                    DateTime nowTime = DateTime.Now;
-                    long nowTimestamp = Utils.DateToTimestamp(nowTime);
                     search.Filter = new SearchParameter.ResultFilter("PublishDate", DateTime.Now.AddDays(-SearchModel.SearchDate).ToString("yyyyMMdd"), DateTime.Now.AddDays(1).ToString("yyyyMMdd"));
                 }
                 //字段查询过滤

@@ -161,7 +161,7 @@ namespace NortaFen.SiteSearch.Core
             {
                 SqlCommand Cmd = new SqlCommand(strSql.ToString(), Con);
                 Cmd.CommandType = CommandType.Text;
-                Cmd.Parameters.AddWithValue("@tableName", (object)tableName ?? string.Empty);
+                Cmd.Parameters.AddWithValue("@tableName", tableName ?? string.Empty);
                 Con.Open();
                 SqlDataReader myreader = Cmd.ExecuteReader();
                 if (myreader.Read())
@@ -224,7 +224,7 @@ namespace NortaFen.SiteSearch.Core
             {
                 SqlCommand Cmd = new SqlCommand(strSql.ToString(), Con);
                 Cmd.CommandType = CommandType.Text;
-                Cmd.Parameters.AddWithValue("@tableName", (object)tableName ?? string.Empty);
+                Cmd.Parameters.AddWithValue("@tableName", tableName ?? string.Empty);
                 Con.Open();
                 SqlDataReader myreader = Cmd.ExecuteReader();
                 while (myreader.Read())

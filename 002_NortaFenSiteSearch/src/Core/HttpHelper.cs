@@ -43,10 +43,9 @@ namespace NortaFen.SiteSearch.Core
         /// <param name="filePath">要保存的本地url</param>
         public static void DownLoadFile(string resUrl ,string filePath)
         {
-            string uri = resUrl;
-            string refererUri = uri.Substring(0, uri.LastIndexOf("/") + 1);
+            string refererUri = resUrl.Substring(0, resUrl.LastIndexOf("/") + 1);
 
-            HttpWebRequest httpRequest = WebRequest.Create(uri) as HttpWebRequest;
+            HttpWebRequest httpRequest = WebRequest.Create(resUrl) as HttpWebRequest;
             httpRequest.AllowAutoRedirect = true;
 
             httpRequest.Referer = refererUri;

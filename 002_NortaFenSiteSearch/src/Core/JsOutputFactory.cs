@@ -30,11 +30,11 @@ namespace NortaFen.SiteSearch.Core
             List<JsOutputInfo> infos = new List<JsOutputInfo>();
             DirectoryInfo theFolder = new DirectoryInfo(_OutputPath);
             JsOutputInfo info = null;
-            foreach (FileInfo NextFile in theFolder.GetFiles())
+            foreach (FileInfo file in theFolder.GetFiles())
             {
                 try
                 {
-                    info = (JsOutputInfo)NortaFen.SearchEngine.Utils.SerializationHelper.Load(new JsOutputInfo().GetType(), NextFile.FullName);
+                    info = (JsOutputInfo)NortaFen.SearchEngine.Utils.SerializationHelper.Load(typeof(JsOutputInfo), file.FullName);
                     infos.Add(info);
                 }
                 catch (Exception)
@@ -51,7 +51,7 @@ namespace NortaFen.SiteSearch.Core
             JsOutputInfo info = null;
             try
             {
-                info = (JsOutputInfo)NortaFen.SearchEngine.Utils.SerializationHelper.Load(new JsOutputInfo().GetType(), configPath);
+                info = (JsOutputInfo)NortaFen.SearchEngine.Utils.SerializationHelper.Load(typeof(JsOutputInfo), configPath);
             }
             catch { }
             return info;

@@ -13,11 +13,11 @@ namespace NortaFen.SiteSearch.Core
             List<MemberInfo> infos = new List<MemberInfo>();
             DirectoryInfo theFolder = new DirectoryInfo(_MemberPath);
             MemberInfo info = null;
-            foreach (FileInfo NextFile in theFolder.GetFiles())
+            foreach (FileInfo file in theFolder.GetFiles())
             {
                 try
                 {
-                    info = (MemberInfo)NortaFen.SearchEngine.Utils.SerializationHelper.Load(new MemberInfo().GetType(), NextFile.FullName);
+                    info = (MemberInfo)NortaFen.SearchEngine.Utils.SerializationHelper.Load(typeof(MemberInfo), file.FullName);
                     infos.Add(info);
                 }
                 catch { }
@@ -31,7 +31,7 @@ namespace NortaFen.SiteSearch.Core
             MemberInfo info = null;
             try
             {
-                info = (MemberInfo)NortaFen.SearchEngine.Utils.SerializationHelper.Load(new MemberInfo().GetType(), configPath);
+                info = (MemberInfo)NortaFen.SearchEngine.Utils.SerializationHelper.Load(typeof(MemberInfo), configPath);
             }
             catch (Exception ex)
             {

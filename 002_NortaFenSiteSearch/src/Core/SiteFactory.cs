@@ -75,7 +75,7 @@ namespace NortaFen.SiteSearch.Core
 			{
 				try
 				{
-					siteInfo = (SiteInfo)NortaFen.SearchEngine.Utils.SerializationHelper.Load(new SiteInfo().GetType(), file.FullName);
+					siteInfo = (SiteInfo)NortaFen.SearchEngine.Utils.SerializationHelper.Load(typeof(SiteInfo), file.FullName);
 					list.Add(siteInfo);
 				}
 				catch (System.Exception)
@@ -104,7 +104,7 @@ namespace NortaFen.SiteSearch.Core
 			// relies on that null.
 			try
 			{
-				info = (SiteInfo)NortaFen.SearchEngine.Utils.SerializationHelper.Load(new SiteInfo().GetType(), path);
+				info = (SiteInfo)NortaFen.SearchEngine.Utils.SerializationHelper.Load(typeof(SiteInfo), path);
 			}
 			catch
 			{

@@ -68,7 +68,7 @@ namespace NortaFen.SiteSearch.Core
         public static TagInfo Get(int wordid)
         {
             SqlSugarClient db = GetInstance();
-            return db.Queryable<TagInfo>().InSingle(wordid); ;
+            return db.Queryable<TagInfo>().InSingle(wordid);
         }
 
         /// <summary>

@@ -67,9 +67,9 @@ namespace NortaFen.SiteSearch.admin
             
             // Flag 0 means not started, 1 means building, 2 means done; only flag 1 does any work.
             int iFlag = SERequest.GetQueryInt("flag", 0);
-            string iUSN=SERequest.GetQueryString("usn");
+            string usn=SERequest.GetQueryString("usn");
             Flag = iFlag.ToString();
-            USN=iUSN.ToString();
+            USN=usn;
 
             int iupdateCount = settings.UpdateIndexDataCount;
 
@@ -78,9 +78,9 @@ namespace NortaFen.SiteSearch.admin
             if (iFlag == 1)//第2步，每次只创建指定的记录数
             {
                 // With no usn, every site except the special one is updated in turn.
-                if (iUSN != "")
+                if (usn != "")
                 {
-                    IndexBuilder.BatchBuild(SiteFactory.Get(iUSN), iupdateCount, 0);
+                    IndexBuilder.BatchBuild(SiteFactory.Get(usn), iupdateCount, 0);
                 }
                 else
                 {
