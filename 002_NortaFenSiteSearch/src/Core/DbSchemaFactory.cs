@@ -239,7 +239,7 @@ namespace NortaFen.SiteSearch.Core
                     info.IsIdentity = myreader.GetString(6) == "√" ? true : false;
                     info.IsPK = myreader.GetString(7) == "√" ? true : false;
                     info.IsNull = myreader.GetString(8) == "√" ? true : false;
-                    info.DefaultValule = myreader.GetString(9);
+                    info.DefaultValue = myreader.GetString(9);
                     info.Summary = myreader.GetString(10);
                     reval.Add(info);
                 }
@@ -466,7 +466,7 @@ namespace NortaFen.SiteSearch.Core
         /// <summary>
         /// 默认值
         /// </summary>
-        public string DefaultValule
+        public string DefaultValue
         {
             get { return _defaultValue; }
             set { _defaultValue = value; }

@@ -227,9 +227,9 @@ namespace NortaFen.SiteSearch.Core
         {
             try
             {
-                Indexer inde = new Indexer(usn,usn+indexNo, false);
-                int count = inde.GetDocumentCount();
-                inde.Close();
+                Indexer indexer = new Indexer(usn,usn+indexNo, false);
+                int count = indexer.GetDocumentCount();
+                indexer.Close();
                 return count;
             }
             catch { return 0; }

@@ -125,7 +125,7 @@ namespace NortaFen.SiteSearch.Core
         {
             ArrayList arr = new ArrayList();
             string sql = "SELECT COLUMN_NAME, DATA_TYPE, CHARACTER_OCTET_LENGTH, NUMERIC_PRECISION, NUMERIC_SCALE, CASE IS_NULLABLE WHEN 'NO' THEN 0 ELSE 1 END IS_NULLABLE, COLUMN_TYPE FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_SCHEMA = @schema AND TABLE_NAME = @table ORDER BY ORDINAL_POSITION";
-            ColumnSchema ts;
+            ColumnSchema column;
             MySqlConnection conn = new MySqlConnection(_connectionString);
             MySqlCommand command = new MySqlCommand(sql, conn);
             command.Parameters.AddWithValue("@schema", GetDatabaseName());
@@ -152,15 +152,15 @@ namespace NortaFen.SiteSearch.Core
                     bool isUnsigned = sNativeType.IndexOf("unsigned") > -1;
 
                     DbType ctype = GetDbType(colType, isUnsigned);
-                    ts = new ColumnSchema();
-                    ts.Name = colName;
-                    ts.DataType = ctype;
-                    ts.NativeType = colType;
-                    ts.Precision = colPrecision;
-                    ts.Scale = colScale;
-                    ts.Size = ncolSize;
-                    ts.AllowDBNull = colNullable;
-                    arr.Add(ts);
+                    column = new ColumnSchema();
+                    column.Name = colName;
+                    column.DataType = ctype;
+                    column.NativeType = colType;
+                    column.Precision = colPrecision;
+                    column.Scale = colScale;
+                    column.Size = ncolSize;
+                    column.AllowDBNull = colNullable;
+                    arr.Add(column);
                 }
             }
             catch

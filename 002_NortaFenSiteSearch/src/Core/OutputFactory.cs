@@ -52,9 +52,9 @@ namespace NortaFen.SiteSearch.Core
                 {
                     prams.Filter=new SearchParameter.ResultFilter("PublishDate", DateTime.Now.AddDays(-dayfilter).ToString("yyyyMMdd"), DateTime.Now.AddDays(1).ToString("yyyyMMdd"));
                 }
-                Searcher sercher = new Searcher(useSite);
-                sercher.SchemaEntry = se;
-                SearchResult res = sercher.Search(prams);
+                Searcher searcher = new Searcher(useSite);
+                searcher.SchemaEntry = se;
+                SearchResult res = searcher.Search(prams);
                 DataTable dt = (DataTable)res.DataSource;
 
                 StringBuilder tagBuilder = new StringBuilder();
@@ -122,10 +122,10 @@ namespace NortaFen.SiteSearch.Core
 
         public static string XmlToJson(string xml)
         {
-            XmlDocument xx = new XmlDocument();
-            xx.XmlResolver = null;
-            xx.LoadXml(xml);
-            return JsonConvert.SerializeXmlNode(xx);
+            XmlDocument doc = new XmlDocument();
+            doc.XmlResolver = null;
+            doc.LoadXml(xml);
+            return JsonConvert.SerializeXmlNode(doc);
         }
         private static DateTime ParseDate(string sdt)
         {

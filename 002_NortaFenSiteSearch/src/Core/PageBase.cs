@@ -106,14 +106,14 @@ namespace NortaFen.SiteSearch.Core
         public string querystr(string strName, string encodingArgs)
         {
             #region query the value 查询搜索条件
-            string kw = SERequest.GetQueryString(encodingArgs).Trim();
-            if (string.IsNullOrEmpty(kw))
+            string encodingName = SERequest.GetQueryString(encodingArgs).Trim();
+            if (string.IsNullOrEmpty(encodingName))
             {
                 return SERequest.GetQueryString(strName).Trim();
             }
             else
             {
-                return SERequest.GetQueryString(strName,kw).Trim(); 
+                return SERequest.GetQueryString(strName,encodingName).Trim(); 
             }
             #endregion
         }

@@ -55,8 +55,8 @@ namespace NortaFen.SiteSearch.Core
                 site = "ALL";
             }
 
-            Searcher sercher = new Searcher(site);
-            SearchResult res = sercher.Search(prams);
+            Searcher searcher = new Searcher(site);
+            SearchResult res = searcher.Search(prams);
             return new SearchResultInfo()
             {
                 ResultData = (DataTable)res.DataSource,
@@ -68,14 +68,14 @@ namespace NortaFen.SiteSearch.Core
 
         public string GetQueryKw()
         {
-            string kw = SERequest.GetQueryString(eArg);
-            if (string.IsNullOrEmpty(kw))
+            string encodingName = SERequest.GetQueryString(eArg);
+            if (string.IsNullOrEmpty(encodingName))
             {
                 return SERequest.GetQueryString(kwArg).Trim();
             }
             else
             {
-                return SERequest.GetQueryString(kwArg, kw);
+                return SERequest.GetQueryString(kwArg, encodingName);
             }
         }
 

@@ -623,15 +623,15 @@ namespace NortaFen.SiteSearch.Core
 		public int CompareTo(object obj)
 		{
 			// Anything that is not a SiteInfo, including null, sorts before this instance.
-			SiteInfo fileInfo = obj as SiteInfo;
-			if (fileInfo == null)
+			SiteInfo other = obj as SiteInfo;
+			if (other == null)
 			{
 				return 1;
 			}
 
 			// The comparison is a plain subtraction, so smaller OrderNo values sort first. Values
 			// far apart, near the int limits, can overflow and flip the order.
-			return this.OrderNo - fileInfo.OrderNo;
+			return this.OrderNo - other.OrderNo;
 		}
 
 		#endregion

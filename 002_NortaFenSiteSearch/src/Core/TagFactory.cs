@@ -24,7 +24,7 @@ namespace NortaFen.SiteSearch.Core
         /// 批量插入
         /// </summary>
         /// <param name="list"></param>
-        public static void PatchAdd(List<TagInfo> list)
+        public static void BatchAdd(List<TagInfo> list)
         {
             SqlSugarClient db = GetInstance();
 
@@ -191,8 +191,8 @@ namespace NortaFen.SiteSearch.Core
         public static List<TagInfo> GetSearchTagList(string kw, int count)
         {           
             // Without the "specsitetagdata" site, an empty list is returned instead of searching.
-            SiteInfo entry = SiteFactory.Get("specsitetagdata");
-            if (entry == null) {
+            SiteInfo site = SiteFactory.Get("specsitetagdata");
+            if (site == null) {
                 return new List<TagInfo>();
             }
 
@@ -201,7 +201,7 @@ namespace NortaFen.SiteSearch.Core
             parameter.PageIndex = 1;
             parameter.QueryString = kw;
 
-            SearchResult result = new Searcher(entry.UniqueSiteName).Search(parameter);
+            SearchResult result = new Searcher(site.UniqueSiteName).Search(parameter);
 
             List<TagInfo> list = new List<TagInfo>();
 
