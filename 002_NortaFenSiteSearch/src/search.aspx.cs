@@ -54,8 +54,8 @@ namespace NortaFen.SiteSearch
                 SearchModel.CopyRight = settings.CopyRight;
                 SearchModel.SearchPageUrl = settings.SearchPageUrl;
                 SearchModel.AllSites = SiteFactory.GetAllNotSpec();
-                string querysit = querystr("s").Trim();
-                SearchModel.QuerySiteName = string.IsNullOrEmpty(querysit) ? settings.DefaultSite : querysit;
+                string querySite = querystr("s").Trim();
+                SearchModel.QuerySiteName = string.IsNullOrEmpty(querySite) ? settings.DefaultSite : querySite;
                 SearchModel.SearchField = string.IsNullOrEmpty(querystr("f")) ? "title" : querystr("f");
                 SearchModel.SearchDate = queryint("d", 0);
                 SearchModel.SortBy = querystr("sb");

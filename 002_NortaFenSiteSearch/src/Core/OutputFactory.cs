@@ -41,20 +41,20 @@ namespace NortaFen.SiteSearch.Core
             try
             {
                 SettingInfo setting = SettingFactory.Get();
-                SearchParameter prams = new SearchParameter();
-                prams.IsFuzzy = isFuzzy;
-                prams.PageSize = pageSize;
-                prams.PageIndex = pageIndex;
-                prams.QueryString = q;
-                prams.ExQueryStrings.Clear();
-                prams.ExQueryStrings.Add(prams.QueryString);
+                SearchParameter parameter = new SearchParameter();
+                parameter.IsFuzzy = isFuzzy;
+                parameter.PageSize = pageSize;
+                parameter.PageIndex = pageIndex;
+                parameter.QueryString = q;
+                parameter.ExQueryStrings.Clear();
+                parameter.ExQueryStrings.Add(parameter.QueryString);
                 if(dayfilter>0)
                 {
-                    prams.Filter=new SearchParameter.ResultFilter("PublishDate", DateTime.Now.AddDays(-dayfilter).ToString("yyyyMMdd"), DateTime.Now.AddDays(1).ToString("yyyyMMdd"));
+                    parameter.Filter=new SearchParameter.ResultFilter("PublishDate", DateTime.Now.AddDays(-dayfilter).ToString("yyyyMMdd"), DateTime.Now.AddDays(1).ToString("yyyyMMdd"));
                 }
                 Searcher searcher = new Searcher(useSite);
                 searcher.SchemaEntry = se;
-                SearchResult res = searcher.Search(prams);
+                SearchResult res = searcher.Search(parameter);
                 DataTable dt = (DataTable)res.DataSource;
 
                 StringBuilder tagBuilder = new StringBuilder();

@@ -34,20 +34,20 @@ namespace NortaFen.SiteSearch.Core
         public SearchResultInfo Search(string searchUrl)
         {
             string fullUrlArgs=string.Empty;
-            SearchParameter prams = new SearchParameter();
-            prams.PageSize = settings.SearchResultPageSize;
-            prams.PageIndex = SERequest.GetQueryInt(pageArg, 1);
-            prams.QueryString = GetQueryKw();
+            SearchParameter parameter = new SearchParameter();
+            parameter.PageSize = settings.SearchResultPageSize;
+            parameter.PageIndex = SERequest.GetQueryInt(pageArg, 1);
+            parameter.QueryString = GetQueryKw();
 
-            fullUrlArgs = kwArg + "="+ Server.UrlEncode(prams.QueryString);
+            fullUrlArgs = kwArg + "="+ Server.UrlEncode(parameter.QueryString);
 
             
-            prams.ExQueryStrings.Clear();
-            prams.IsFuzzy = settings.IsFuzzy;
-            prams.ExQueryStrings.Add(prams.QueryString);
+            parameter.ExQueryStrings.Clear();
+            parameter.IsFuzzy = settings.IsFuzzy;
+            parameter.ExQueryStrings.Add(parameter.QueryString);
             if (settings.SearchResultOrder == "date")
             {
-                prams.Sort = new SearchParameter.ResultSort("PublishDate", true);
+                parameter.Sort = new SearchParameter.ResultSort("PublishDate", true);
             }
             string site = SERequest.GetQueryString(siteArg);
             if (string.IsNullOrEmpty(site))
@@ -56,13 +56,13 @@ namespace NortaFen.SiteSearch.Core
             }
 
             Searcher searcher = new Searcher(site);
-            SearchResult res = searcher.Search(prams);
+            SearchResult res = searcher.Search(parameter);
             return new SearchResultInfo()
             {
                 ResultData = (DataTable)res.DataSource,
                 ResultCount = res.Count,
                 ResultTime = res.Elapsed.TotalSeconds.ToString(),
-                PagerHtml=Utils.BuildPager(res.Count, settings.SearchResultPageSize,prams.PageIndex, searchUrl + "?" + fullUrlArgs + "&p={0}")
+                PagerHtml=Utils.BuildPager(res.Count, settings.SearchResultPageSize,parameter.PageIndex, searchUrl + "?" + fullUrlArgs + "&p={0}")
             };
         }
 

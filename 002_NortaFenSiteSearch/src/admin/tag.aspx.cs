@@ -161,9 +161,9 @@ namespace NortaFen.SiteSearch.admin
         protected void lnkBuildIndexHtml_Click(object sender, EventArgs e)
         {
             // TagIndexCount from the settings caps how many latest tags go on the index page.
-            int TJTagCount = SettingFactory.Get().TagIndexCount;
+            int tagIndexCount = SettingFactory.Get().TagIndexCount;
 
-            TagBuilder.BuildIndexHtml(TagFactory.GetLatestListForNew(TJTagCount));
+            TagBuilder.BuildIndexHtml(TagFactory.GetLatestListForNew(tagIndexCount));
             ClientScript.RegisterStartupScript(this.GetType(), "buildIndexHtmlTips", "<script language=\"javascript\">alert('生成成功');</script>");           
         }
 

@@ -41,8 +41,8 @@ namespace NortaFen.SiteSearch.tools
                 SiteFactory.ReLoadSchema();
             }
             NortaFen.SearchEngine.Schema.SchemaEntry schemaentry = NortaFen.SearchEngine.Schema.Schemaer.Entries["ALL"].Clone();
-            string hiprest = schemaentry.HighlightPreTag;
-            string hioststr = schemaentry.HighlightPostTag;
+            string highlightPre = schemaentry.HighlightPreTag;
+            string highlightPost = schemaentry.HighlightPostTag;
             schemaentry.HighlightPreTag = string.Empty;
             schemaentry.HighlightPostTag = string.Empty;
 
@@ -55,8 +55,8 @@ namespace NortaFen.SiteSearch.tools
             search.IsFuzzy = true;
             search.ExQueryStrings.Add(wd);
             SearchResult result = new Searcher("ALL") { SchemaEntry = schemaentry }.Search(search);
-            schemaentry.HighlightPreTag = hiprest;
-            schemaentry.HighlightPostTag = hioststr;
+            schemaentry.HighlightPreTag = highlightPre;
+            schemaentry.HighlightPostTag = highlightPost;
             DataTable dt = (DataTable)result.DataSource;
             string re = "[";
             string sp = string.Empty;

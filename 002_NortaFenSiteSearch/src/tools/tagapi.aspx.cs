@@ -40,7 +40,7 @@ namespace NortaFen.SiteSearch.tools
                 string q = SERequest.GetString("q");
                 int c = SERequest.GetInt("c",10);
                 int r = SERequest.GetInt("r",1);
-                int jsono = SERequest.GetInt("json",1);
+                int json = SERequest.GetInt("json",1);
                 if (c > 1000)
                 {
                     c = 1000;
@@ -59,7 +59,7 @@ namespace NortaFen.SiteSearch.tools
                     list = TagFactory.GetLatestListForNew(c);
                 }
                 Response.Clear();
-                if (jsono == 1)
+                if (json == 1)
                 {
                     string jsonStr = JsonConvert.SerializeObject(ConvertApiList(list));
                     string resJson = "{\"taglist\":" + jsonStr + "}";
