@@ -36,7 +36,6 @@ namespace NortaFen.SiteSearch
                 search.PageIndex = 1;
 
                 SearchResult result = new Searcher("ALL").Search(search);
-                int count = result.Count;
                 DataTable dt = (DataTable)result.DataSource;
                 SearchResultModel item = null;
                 foreach (DataRow row in dt.Rows)

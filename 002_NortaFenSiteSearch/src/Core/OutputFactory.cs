@@ -57,8 +57,6 @@ namespace NortaFen.SiteSearch.Core
                 SearchResult res = searcher.Search(parameter);
                 DataTable dt = (DataTable)res.DataSource;
 
-                StringBuilder tagBuilder = new StringBuilder();
-
 
                 xmlBuilder.AppendLine("<searchresult>");
                 xmlBuilder.AppendLine("  <params>");
